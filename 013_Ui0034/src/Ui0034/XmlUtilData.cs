@@ -1,0 +1,7 @@
+using System.Xml.Serialization;
+using Windows.ApplicationModel;
+using Windows.System;
+
+namespace Ui0034
+{
+}
