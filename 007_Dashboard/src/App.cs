@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Threading;
 using System.Windows.Threading;
+using Dashboard.Common;
 
 namespace Dashboard
 {

@@ -397,10 +397,10 @@ namespace Dashboard
 		/// module folder has a SubItems.xml, and each sub folder has a UI.xml. A module is checked
 		/// at &lt;folder&gt;\&lt;name&gt;\&lt;name&gt;.dll. A level's children are read only when
 		/// its own DLL verified, so children of a failed parent never reach MelbetecSignInfoList
-		/// and VerifyMEISignature reports false for them. When MiscDLL is null the method returns
+		/// and VerifyIXRIFENSignature reports false for them. When MiscDLL is null the method returns
 		/// at once and earlier results stay in the list.
 		/// </summary>
-		public void VerifyMEISignatureForAllDLL( string XMLFolderPath )
+		public void VerifyIXRIFENSignatureForAllDLL( string XMLFolderPath )
 		{
 			if (MiscDLL != null)
 			{
@@ -420,7 +420,7 @@ namespace Dashboard
 						{
 							string filePath = Path.Combine( XMLFolderPath, itemsXml.ItemsDllNameList[i],  itemsXml.ItemsDllNameList[i] + ".dll" );
 							// VerifySign takes the path by ref, and the entry records filePath as
-							// it stands after the call. VerifyMEISignature matches on that exact
+							// it stands after the call. VerifyIXRIFENSignature matches on that exact
 							// string, so lookups must use the same path form.
 							bSignVerify = MiscDLL.VerifySign(ref filePath);
 							MelbetecSignInfoList.Add( new LorvolinSignInfo(filePath, bSignVerify) );
@@ -466,7 +466,7 @@ namespace Dashboard
 			}
 		}
 
-		public bool VerifyMEISignature(string filePath)
+		public bool VerifyIXRIFENSignature(string filePath)
 		{
 			// Find returns the first entry whose path is equal under ordinal, case-sensitive
 			// string ==. If a path was listed twice, the first result wins. A path that was never
@@ -474,7 +474,7 @@ namespace Dashboard
 			LorvolinSignInfo mInfo = MelbetecSignInfoList.Find( item => item.DllFilePath == filePath);
 			if (mInfo != null)
 			{
-				return mInfo.bMelbetecSign;
+				return mInfo.bDaltaRia;
 			}
 
 		    return false;
@@ -1900,7 +1900,7 @@ namespace Dashboard
 
 		#region Signature Verification
 		/// <summary>
-		/// Filled by VerifyMEISignatureForAllDLL and read by VerifyMEISignature. A path that is
+		/// Filled by VerifyIXRIFENSignatureForAllDLL and read by VerifyIXRIFENSignature. A path that is
 		/// absent counts as unverified.
 		/// </summary>
 		public List<LorvolinSignInfo> MelbetecSignInfoList = new List<LorvolinSignInfo>();
