@@ -30,7 +30,7 @@ namespace Ui0043
 			byte ecDataSize = 0;
 			// Treated as supported only for an EC reporting port size 0 and data size 3, and only
 			// if the mode can then be read.
-			if (MiscError.OK != _Misc.CheckEcType(ref ecPortSize, ref ecDataSize)) { return (false); }
+			if (MiscError.MISC_SUCCESS != _Misc.CheckEcType(ref ecPortSize, ref ecDataSize)) { return (false); }
 			if ((0 != ecPortSize) || (3 != ecDataSize)) { return (false); }
 			if (GetBatteryMode(ref _Misc, ref bBattMode)) { return (true); }
 
@@ -82,10 +82,9 @@ namespace Ui0043
 			byte reserved1 = 0x00;
 			byte reserved2 = 0x00;
 			byte reserved3 = 0x00;
-			byte reserved4 = 0x00;
 			// A read succeeds only when expectedResult and batteryMode both come back zero. The
 			// mode is then in reserved1, where zero means slow and anything else means standard.
-			if (MiscError.OK != _Misc.ExecuteEcH8(ref expectedResult, paramSize, paramID, paramCount, retval, ref batteryMode, ref reserved1, ref reserved2, ref reserved3, ref reserved4) ) { return (false); }
+			if (MiscError.MISC_SUCCESS != _Misc.ExecuteEcH8(ref expectedResult, paramSize, paramID, paramCount, retval, ref batteryMode, ref reserved1, ref reserved2, ref reserved3) ) { return (false); }
 			// ec get battery mode.
 			if( (expectedResult == 0x00 ) && ( batteryMode == 0x00 ))
 			{	
@@ -117,7 +116,7 @@ namespace Ui0043
 			byte reserved4 = 0x00;
 			byte reserved5 = 0x00;
 
-			if (MiscError.OK != _Misc.ExecuteEcH8(ref expectedResult, paramSize, paramID, paramCount, reserved1, ref reserved2, ref reserved3, ref reserved4, ref reserved5)) { return (false); }
+			if (MiscError.MISC_SUCCESS != _Misc.ExecuteEcH8(ref expectedResult, paramSize, paramID, paramCount, reserved1, ref reserved2, ref reserved3, ref reserved4, ref reserved5)) { return (false); }
 			// ec set battery mode.
 			if ((expectedResult == 0x00) && (reserved2 == 0x00))
 			{
