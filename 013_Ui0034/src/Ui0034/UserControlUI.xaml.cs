@@ -536,8 +536,8 @@ namespace Ui0034
             public string GetImage(SkinType skin)
             {
                 var typeDic = new Dictionary<SkinType, string>();
-                typeDic.Add(SkinType.Business,  "business");
-                typeDic.Add(SkinType.Field,     "field");
+                typeDic.Add(SkinType.SKIN_BUSINESS,  "business");
+                typeDic.Add(SkinType.SKIN_FIELD,     "field");
 
                 ImageData data = Images.Find(item =>
                 {

@@ -82,11 +82,11 @@ namespace Ui0034
         public void OnLoaded(object sender, RoutedEventArgs e)
         {
             // Skin values other than Business and Field keep the default button style.
-            if (SkinType.Business == _datacontext.dashboard.Skin)
+            if (SkinType.SKIN_BUSINESS == _datacontext.dashboard.Skin)
             {
                 UtilButton.Style = (Style)Resources["UtilButtonStyleBussiness"];
             }
-            else if (SkinType.Field == _datacontext.dashboard.Skin)
+            else if (SkinType.SKIN_FIELD == _datacontext.dashboard.Skin)
             {
                 UtilButton.Style = (Style)Resources["UtilButtonStyleField"];
             }
