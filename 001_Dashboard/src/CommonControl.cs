@@ -44,8 +44,8 @@ namespace Dashboard
             _ItemButtonDataContext = new ItemButtonDataCotext(_ItemName, ref aDashboardDataContext, ListViewType.DIRECT);
             // Each skin takes a normal and a selected image as pack URIs into the SiTouchPad
             // assembly, so both images must be built into it as resources under Images.
-            _ItemButtonDataContext.AddDataContextPerSkin(SkinType.BUSINESS, "pack://application:,,,/SiTouchPad;component/Images/SiTouchPadBusiness.png", "pack://application:,,,/SiTouchPad;component/Images/SiTouchPadSelectedBusiness.png");
-            _ItemButtonDataContext.AddDataContextPerSkin(SkinType.FIELD, "pack://application:,,,/SiTouchPad;component/Images/SiTouchPadField.png", "pack://application:,,,/SiTouchPad;component/Images/SiTouchPadSelectedField.png");
+            _ItemButtonDataContext.AddDataContextPerSkin(SkinType.SKIN_BUSINESS, "pack://application:,,,/SiTouchPad;component/Images/SiTouchPadBusiness.png", "pack://application:,,,/SiTouchPad;component/Images/SiTouchPadSelectedBusiness.png");
+            _ItemButtonDataContext.AddDataContextPerSkin(SkinType.SKIN_FIELD, "pack://application:,,,/SiTouchPad;component/Images/SiTouchPadField.png", "pack://application:,,,/SiTouchPad;component/Images/SiTouchPadSelectedField.png");
             // Nothing in this method reports failure, so it always returns true. Any error
             // surfaces as an exception instead.
             return true;

@@ -1,5 +1,4 @@
 using Dashboard;
-using static Dashboard.Item;
 
 namespace Dashboard
 {
@@ -21,11 +20,11 @@ namespace Dashboard
             // The name is read before the button context is built because it is passed into that
             // context.
             _ItemName = SiSecurity.Properties.Resources.ItemName;
-            _ItemButtonDataContext = new ItemButtonDataCotext(_ItemName, ref aDashboardDataContext, ListViewType.SubItem);
+            _ItemButtonDataContext = new ItemButtonDataCotext(_ItemName, ref aDashboardDataContext, ListViewType.SUB);
             // Each skin gets a normal and a selected icon. These pack URIs resolve only if the
             // images are built as resources into the SiSecurity assembly.
-            _ItemButtonDataContext.AddDataContextPerSkin(SkinType.Business, "pack://application:,,,/SiSecurity;component/Images/SiSecurityBusiness.png", "pack://application:,,,/SiSecurity;component/Images/SiSecuritySelectedBusiness.png");
-            _ItemButtonDataContext.AddDataContextPerSkin(SkinType.Field, "pack://application:,,,/SiSecurity;component/Images/SiSecurityField.png", "pack://application:,,,/SiSecurity;component/Images/SiSecuritySelectedField.png");
+            _ItemButtonDataContext.AddDataContextPerSkin(SkinType.SKIN_BUSINESS, "pack://application:,,,/SiSecurity;component/Images/SiSecurityBusiness.png", "pack://application:,,,/SiSecurity;component/Images/SiSecuritySelectedBusiness.png");
+            _ItemButtonDataContext.AddDataContextPerSkin(SkinType.SKIN_FIELD, "pack://application:,,,/SiSecurity;component/Images/SiSecurityField.png", "pack://application:,,,/SiSecurity;component/Images/SiSecuritySelectedField.png");
             // Always true, so PluginDLL always marks the item as initialized.
             return true;
         }
