@@ -12,6 +12,8 @@ using System.Windows.Resources;
 using Dashboard;
 using Ui0004.Properties;
 using System.Windows.Threading;
+using NSPdBoardDLL.MainSetting;
+using NSPdBoardDLL.Shared;
 
 namespace Ui0004
 {
@@ -359,7 +361,7 @@ namespace Ui0004
                 ushort wCurrentSettings = 0;
                 ushort wDefaultSettings = 0;
                 if (Misc.GetETMSettings(ref bMultipleSettings, wSupportSettingsFlag, 0, ref wSupportedSettingsInfo,
-                    ref wPermission, ref wCurrentSettings, ref wDefaultSettings) == Lorvolin.Misc.MiscError.NOERROR)
+                    ref wPermission, ref wCurrentSettings, ref wDefaultSettings) == Lorvolin.Misc.MiscError.MISC_SUCCESS)
                 {
                     // A non-zero multiple-settings count leaves all three fan flags false and the
                     // fan row visible; the slider then keeps its XAML maximum of 2.
