@@ -4,8 +4,10 @@ using System.Windows.Controls;
 namespace Ui0048
 {
     /// <summary>
-    /// The Dock and Display touch disable options. The check boxes follow DisableTouchViewModel,
-    /// and only a click by the user raises the events, with the new checked state.
+    /// The Dock and Display touch disable options. The check boxes follow DisableTouchViewModel
+    /// both ways, and every change of a box raises its event with the new checked state, whether
+    /// the user clicked it or the view model changed (a restore of the defaults reaches the
+    /// library this way, as a mode restore does through the selectors' Checked event).
     /// </summary>
     public partial class TouchDisableControl : UserControl
     {
@@ -14,7 +16,7 @@ namespace Ui0048
             InitializeComponent();
         }
 
-        private void OnDockClick(object sender, RoutedEventArgs e)
+        private void OnDockChanged(object sender, RoutedEventArgs e)
         {
             if (DockSettingChangedEvent != null)
             {
@@ -22,7 +24,7 @@ namespace Ui0048
             }
         }
 
-        private void OnDisplayClick(object sender, RoutedEventArgs e)
+        private void OnDisplayChanged(object sender, RoutedEventArgs e)
         {
             if (DisplaySettingChangedEvent != null)
             {
