@@ -12,7 +12,7 @@ namespace Dashboard
     public partial class App : Application
     {
         private const uint WM_CLOSE = 0x0010;
-        private const uint WM_APP = 0x8000;
+        internal const uint WM_APP = 0x8000;
 
         // 2重起動防止
         private MultipleInstancePreventer preventer;

@@ -57,7 +57,7 @@ namespace Dashboard
 
     /// <summary>
     /// A sub item's button, and the sub-item menu button: while Opened it shows the second pair
-    /// of images.
+    /// of images, where its ItemButtonDataCotext has one.
     /// </summary>
     public class SubItemButton : ItemButton
     {
@@ -79,7 +79,8 @@ namespace Dashboard
 
         protected override string ImagePropertyName()
         {
-            if (_Opened)
+            ItemButtonDataCotext context = DataContext as ItemButtonDataCotext;
+            if (_Opened && context != null && context.ItemImage2 != null)
             {
                 return Selected ? "ItemSelectedImage2" : "ItemImage2";
             }

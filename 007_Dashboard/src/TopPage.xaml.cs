@@ -369,22 +369,20 @@ namespace Dashboard
                 if (_DashboardDataContext.UiItemDebugInfo != null)
                 {
                     String tmpText = "";
-                    int tmpAllTime = 0;
+                    double tmpAllTime = 0;
                     foreach (InitializeTime m in _DashboardDataContext.UiItemDebugInfo)
                     {
                         if (_DashboardDataContext.RestoreDefaultMode == true)
                         {
                             tmpText = tmpText + "UiItem : " + m.StrUiName + ", LoadSucess : " + m.bSuccess.ToString() +
-                                ", Time(ms) : " + m.Time.Milliseconds.ToString() + ", RestoreDefault : " + m.bRestoreDefault.ToString() + "\n";
+                                ", Time(ms) : " + m.Time.TotalMilliseconds.ToString() + ", RestoreDefault : " + m.bRestoreDefault.ToString() + "\n";
                         } else
                         {
                             tmpText = tmpText + "UiItem : " + m.StrUiName + ", Sucess : " + m.bSuccess.ToString() +
-                                ", Time(ms) : " + m.Time.Milliseconds.ToString() + "\n";
+                                ", Time(ms) : " + m.Time.TotalMilliseconds.ToString() + "\n";
 
                         }
-                        // Time.Milliseconds is only the millisecond part (0–999), so the total
-                        // leaves out whole seconds.
-                        tmpAllTime = tmpAllTime + m.Time.Milliseconds;
+                        tmpAllTime = tmpAllTime + m.Time.TotalMilliseconds;
                     }
                     tmpText = tmpText + "Total(ms) : " + tmpAllTime.ToString();
                     MessageBox.Show(tmpText, Properties.Resources.APP_NAME, MessageBoxButton.OK);

@@ -67,8 +67,8 @@ namespace Dashboard
                 InitializeTime tmpIniTime = null;
                 if (_DashboardDataContext.DebugMode)
                 {
-                    // One stopwatch for all plugins that is never reset, so each Time is a running
-                    // total. For example, 40 ms then 30 ms records 40 ms and 70 ms.
+                    // One stopwatch for all plugins, restarted for each, so each Time is that
+                    // plugin's own time.
                     tmpSwatch = new Stopwatch();
                 }
 
@@ -116,7 +116,7 @@ namespace Dashboard
                                 // and panel setup are measured. The next call looks for
                                 // Dashboard.PluginDLL case-sensitively and passes the DLL path and
                                 // data context to its constructor. A missing type gives null.
-                                tmpSwatch.Start();
+                                tmpSwatch.Restart();
                             }
                             // ロードしたアセンブリに含まれている「PluginDLL」クラスのインスタンスを生成
                             _TmpPlugin = (IPlugin)item.CreateInstance("Dashboard.PluginDLL", false, System.Reflection.BindingFlags.CreateInstance, null, new object[] { UIFilePath, _DashboardDataContext }, null, null);

@@ -25,9 +25,19 @@ namespace Dashboard.Common
         [DllImport("user32.dll")]
         private static extern bool PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
 
+        private const uint MSGFLT_ALLOW = 1;
+
+        [DllImport("user32.dll")]
+        private static extern bool ChangeWindowMessageFilterEx(IntPtr hWnd, uint message, uint action, IntPtr pChangeFilterStruct);
+
+        /// <summary>
+        /// Also lets App's bring-to-front message through from a normal process when this window
+        /// runs elevated (/AdminMode).
+        /// </summary>
         public void RegisterMessage(IntPtr hWnd)
         {
             SetProp(hWnd, PROP_NAME, new IntPtr(1));
+            ChangeWindowMessageFilterEx(hWnd, App.WM_APP + 10, MSGFLT_ALLOW, IntPtr.Zero);
         }
 
         /// <summary>

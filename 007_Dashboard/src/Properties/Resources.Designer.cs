@@ -112,5 +112,45 @@ namespace Dashboard.Properties {
         public static string SUCCESS_IMPORT {
             get { return ResourceManager.GetString("SUCCESS_IMPORT", resourceCulture); }
         }
+
+        public static string ADMIN_SETTING_BUTTON {
+            get { return ResourceManager.GetString("ADMIN_SETTING_BUTTON", resourceCulture); }
+        }
+
+        public static string ADMIN_SETTING_MESSAGE {
+            get { return ResourceManager.GetString("ADMIN_SETTING_MESSAGE", resourceCulture); }
+        }
+
+        public static string EXPORT {
+            get { return ResourceManager.GetString("EXPORT", resourceCulture); }
+        }
+
+        public static string HELP {
+            get { return ResourceManager.GetString("HELP", resourceCulture); }
+        }
+
+        public static string IMPORT {
+            get { return ResourceManager.GetString("IMPORT", resourceCulture); }
+        }
+
+        public static string SETTINGS_TITLE {
+            get { return ResourceManager.GetString("SETTINGS_TITLE", resourceCulture); }
+        }
+
+        public static string SKIN_BUSINESS {
+            get { return ResourceManager.GetString("SKIN_BUSINESS", resourceCulture); }
+        }
+
+        public static string SKIN_FIELD {
+            get { return ResourceManager.GetString("SKIN_FIELD", resourceCulture); }
+        }
+
+        public static string SKIN_TITLE {
+            get { return ResourceManager.GetString("SKIN_TITLE", resourceCulture); }
+        }
+
+        public static string VERSION_TITLE {
+            get { return ResourceManager.GetString("VERSION_TITLE", resourceCulture); }
+        }
     }
 }
