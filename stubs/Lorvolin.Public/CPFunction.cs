@@ -2,8 +2,10 @@
 // The real library talks to the machine's firmware through a driver; this stand-in lets the
 // program run without them. It keeps nothing of the buffer it is handed and never decodes it.
 // Driver open and close succeed; the model id and name come from the environment variables
-// PDBOARD_MODEL_ID and PDBOARD_MODEL_NAME; NVRAM, setup-menu, battery, ETM and EC values are
-// kept in memory, so a value set is read back; the registry calls act on HKLM's 64-bit view.
+// PDBOARD_MODEL_ID and PDBOARD_MODEL_NAME; NVRAM, setup-menu and EC values are kept in memory,
+// so a value set is read back; the battery type, the ETM settings and the 0240 setting are fixed
+// answers of zero (none supported), and the EC type is fixed; the registry calls act on HKLM's
+// 64-bit view.
 using System;
 using System.Collections.Generic;
 using System.IO;

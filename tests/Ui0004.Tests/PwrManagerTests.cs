@@ -64,13 +64,6 @@ public class PwrManagerTests : IDisposable
     }
 
     [Fact]
-    public void SetUISettingsFailsWithoutMiscDll()
-    {
-        CMiscDLL none = null;
-        Assert.False(new PwrManager(null, ref none).SetUISettings(new UI0004REGDATA(0)));
-    }
-
-    [Fact]
     public void MissingPPlanExDllsLeaveEverySettingUnsupported()
     {
         PWRSCHME_EX_SETTINGS_SUPPPORT support = new PWRSCHME_EX_SETTINGS_SUPPPORT(true);

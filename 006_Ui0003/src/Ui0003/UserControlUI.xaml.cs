@@ -43,8 +43,8 @@ namespace Ui0003
         List<ImageSource> imgDisableList = new List<ImageSource>();
         public UserControlUI(ICommonControl aCommonCtrl)
         {
-            this.imgEnableList.Add(new BitmapImage(new Uri("pack://application:,,,/Ui0003;component/Images/field/status_icon_mic_normal.png")));
             this.imgEnableList.Add(new BitmapImage(new Uri("pack://application:,,,/Ui0003;component/Images/business/status_icon_mic_normal.png")));
+            this.imgEnableList.Add(new BitmapImage(new Uri("pack://application:,,,/Ui0003;component/Images/field/status_icon_mic_normal.png")));
             this.imgDisableList.Add(new BitmapImage(new Uri("pack://application:,,,/Ui0003;component/Images/field/status_icon_mic_disable.png")));
             this.imgDisableList.Add(new BitmapImage(new Uri("pack://application:,,,/Ui0003;component/Images/field/status_icon_mic_disable.png")));
 

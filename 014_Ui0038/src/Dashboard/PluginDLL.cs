@@ -89,7 +89,7 @@ namespace Dashboard
         /// <returns></returns>
         public bool RestoreDefault()
         {
-            return true;
+            return _Control.RestoreDefault();
         }
         /// <summary>
         /// 設定情報が初期状態かどうか
@@ -97,7 +97,7 @@ namespace Dashboard
         /// <returns></returns>
         public bool IsDefault()
         {
-            return false;
+            return _Control.IsDefault();
         }
         /// <summary>
         /// 設定情報のエクスポート
