@@ -20,9 +20,8 @@ namespace Dashboard
         {
             try
             {
-                RegistryKey regKey = RegistryKey.OpenBaseKey(
-                    RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(_RegPath, false);
-
+                using (RegistryKey regKey = RegistryKey.OpenBaseKey(
+                    RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(_RegPath, false))
                 if (regKey != null)
                 {
                     String strTemp = regKey.GetValue(_RegValue).ToString();

@@ -171,7 +171,7 @@ namespace Dashboard
         public const double RATE_PR_SD_FONT_SUB_TITLE = 0.0184375;
         public const double RATE_PR_SD_FONT_BIG = RATE_PR_FONT_BIG * 6 / 5;
         public const double RATE_PR_SD_FONT_NORMAL = 0.016562499999999997;
-        public const double RATE_PR_SD_FONT_SMALL = 0.017578125;
+        public const double RATE_PR_SD_FONT_SMALL = 0.0140625;
         public const double RATE_PR_SD_HELP_BUTTON_HEIGHT = 0.028437499999999998;
         public const double RATE_PR_SD_CONTROL_MARGIN = 0.0134375;
         public const double RATE_PR_SD_CONTROL_MARGIN_WIDE = RATE_PR_SD_CONTROL_MARGIN * 2;

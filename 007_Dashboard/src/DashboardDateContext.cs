@@ -210,7 +210,7 @@ namespace Dashboard
 					_StyleTextFontSizeSubTitle = MinHeight * 29.5 / 1600;
 					_StyleTextFontSizeBig = MinHeight * 39 / 1600;
 					_StyleTextFontSizeNormal = MinHeight * 26.5 / 1600;
-					_StyleTextFontSizeSmall = MinHeight * 28.125 / 1600;
+					_StyleTextFontSizeSmall = MinHeight * 22.5 / 1600;
 					// 43/3840 is half of 43/1920 and 43/7680 a quarter, so normal, wide and narrow
 					// keep the 1 : 2 : 0.5 ratio.
 					_WidthMargin = MinHeight * 43.0 / 3840;
@@ -269,8 +269,8 @@ namespace Dashboard
 			_StyleControlTopMargin.Top = _HeightMargin * uMarginHeightOffset;
 			_StyleControlBottomMargin.Bottom = _HeightMargin * uMarginHeightOffset;
 			_StyleControlLeftTopMargin.Left = _WidthMargin;
-			_StyleControlLeftTopMargin.Top = _WidthMargin * uMarginHeightOffset;
-			_StyleControlLeftTopBottomMargin.Top = _WidthMargin * uMarginHeightOffset;
+			_StyleControlLeftTopMargin.Top = _HeightMargin * uMarginHeightOffset;
+			_StyleControlLeftTopBottomMargin.Top = _HeightMargin * uMarginHeightOffset;
 			_StyleControlLeftTopBottomMargin.Left = _WidthMargin;
 			_StyleControlLeftTopBottomMargin.Bottom = _HeightMargin * uMarginHeightOffset;
 			_StyleControlLeftTopBottomRightMargin.Top = _HeightMargin * uMarginHeightOffset;
@@ -381,6 +381,7 @@ namespace Dashboard
 			OnPropertyChanged("StyleControlTopMarginNarrow");
 			OnPropertyChanged("StyleControlBottomMarginNarrow");
 			OnPropertyChanged("StyleControlLeftTopMarginNarrow");
+			OnPropertyChanged("StyleControlLeftTopBottomMarginNarrow");
 			OnPropertyChanged("StyleUiContentPadding");
 			OnPropertyChanged("StyleUiContentMargin");
 			OnPropertyChanged("StyleExplanationMargin");

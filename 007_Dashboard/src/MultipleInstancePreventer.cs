@@ -66,6 +66,7 @@ namespace Dashboard
             if ( _Mutex != null )
             {
                 _Mutex.ReleaseMutex();
+                _Mutex.Close();
                 _Mutex = null;
             }
 

@@ -37,6 +37,8 @@ namespace Dashboard
         private bool _bSelectedSettingButton;
         private UserControl _UCSettings;
         private CancellationTokenSource _CancelEvent = new CancellationTokenSource();
+        private readonly object _DriverLock = new object();
+        private bool _bDriverTaskEnded;
         private UserSettingXML UserSettingXMLManager = new UserSettingXML();
         private const string MIPDSETTINGS = "MiPDSettings";
 
@@ -136,13 +138,17 @@ namespace Dashboard
                 _DashboardDataContext.DieSoon = true;
             }
 
-            if (cMiscDLL != null)
+            lock (_DriverLock)
             {
-                // The driver is closed and background work is cancelled when the window closes.
-                // DieSoon lets other users of the context see the shutdown.
-                cMiscDLL.CloseDriver();
+                // Background work is cancelled when the window closes. The driver is closed here
+                // once the start task has ended, else by that task when it ends. DieSoon lets
+                // other users of the context see the shutdown.
+                this._CancelEvent.Cancel();
+                if (cMiscDLL != null && _bDriverTaskEnded)
+                {
+                    cMiscDLL.CloseDriver();
+                }
             }
-            this._CancelEvent.Cancel();
         }
         private void Window_Closed(object sender, System.EventArgs e)
         {
@@ -227,10 +233,16 @@ namespace Dashboard
                             cMiscDLL.GetModelNumber(MiscModelNoType.MODEL_NO_MODEL, ref modelName, 20);
                             _DashboardDataContext.ModelName = modelName;
                         }
-                        SetMainItems();
-
+                        if (SetMainItems() == false)
+                        {
+                            this.Dispatcher.Invoke((Action)(() =>
+                            {
+                                UCProgressDots.Stop();
+                                InitializingLabel.Text = Properties.Resources.ERROR_APP_LAUNCH_FAILED;
+                            }), DispatcherPriority.Normal);
+                        }
                         // RestoreDefaultの場合は終了
-                        if (_DashboardDataContext.RestoreDefaultMode == false)
+                        else if (_DashboardDataContext.RestoreDefaultMode == false)
                         {   // 初期化中画面のクリア
                             this.Dispatcher.Invoke((Action)(() =>
                             {
@@ -249,6 +261,15 @@ namespace Dashboard
                             InitializingLabel.Text = Properties.Resources.MISC_ERROR;
                         }), DispatcherPriority.Normal);
                         break;
+                }
+
+                lock (_DriverLock)
+                {
+                    _bDriverTaskEnded = true;
+                    if (token.IsCancellationRequested && cMiscDLL != null)
+                    {
+                        cMiscDLL.CloseDriver();
+                    }
                 }
             }, token);
             t.Start();
@@ -361,6 +382,8 @@ namespace Dashboard
             }
             catch (Exception ex)
             {
+                // No item is selected: reported to the caller as a failed start.
+                FirstMainItem = null;
             }
 
             //起動時間計測有りの場合の処理
@@ -407,8 +430,8 @@ namespace Dashboard
                 return true;
             }
 
-            // Returns true only if at least one plug-in panel was added. Restore-default mode
-            // already returned true above.
+            // Returns true only if at least one plug-in panel was added and the selection step
+            // did not fail. Restore-default mode already returned true above.
             if ((ColumnCount != 0) && (FirstMainItem != null))
             {
                 return true;

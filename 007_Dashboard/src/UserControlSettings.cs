@@ -225,12 +225,15 @@ namespace Dashboard
 
                 try
                 {
-                    RegistryKey regkeyMainTree = RegistryKey.
+                    string valueDefault;
+                    using (RegistryKey regkeyMainTree = RegistryKey.
                         OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).
-                        OpenSubKey(REG_PDBOARD_MAINNAME_TREE, false);
-                    // Throws if the MainName key or value is absent; the catch then keeps the
-                    // unsorted list, still including the default entry.
-                    string valueDefault = regkeyMainTree.GetValue(REG_PDBOARD_MAINNAME_VALUE).ToString();
+                        OpenSubKey(REG_PDBOARD_MAINNAME_TREE, false))
+                    {
+                        // Throws if the MainName key or value is absent; the catch then keeps the
+                        // unsorted list, still including the default entry.
+                        valueDefault = regkeyMainTree.GetValue(REG_PDBOARD_MAINNAME_VALUE).ToString();
+                    }
 
                     List<string> pdboardModuleList = new List<string>(pdboardModuleArray);
                     int idx = 0;
@@ -282,9 +285,10 @@ namespace Dashboard
                     itemLabel2 = new Label();
 
                     // Shows only the text between the first "(" and the last ")"; e.g. "Core
-                    // (Viewer)" gives "Viewer". A name lacking either bracket makes Substring
-                    // throw, which is not caught here.
-                    itemLabel1.Content = "    " + pdboardModule.Substring(pdboardModule.IndexOf("(") + 1, pdboardModule.LastIndexOf(")") - pdboardModule.IndexOf("(") - 1);
+                    // (Viewer)" gives "Viewer". A name without that pair is shown whole.
+                    int nameStart = pdboardModule.IndexOf("(") + 1;
+                    int nameEnd = pdboardModule.LastIndexOf(")");
+                    itemLabel1.Content = "    " + (nameStart > 0 && nameEnd >= nameStart ? pdboardModule.Substring(nameStart, nameEnd - nameStart) : pdboardModule);
                     
                     itemLabel2.Content = matchVersion;
 

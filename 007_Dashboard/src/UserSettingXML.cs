@@ -3,6 +3,7 @@ using System.Xml;
 using System.IO;
 using Dashboard.Common;
 using System.Security.AccessControl;
+using System.Security.Principal;
 
 namespace Dashboard
 {
@@ -67,8 +68,9 @@ namespace Dashboard
                 // ディレクトリがないので作る
                 Directory.CreateDirectory(tmpFolderName);
                 // The leaf folder stops inheriting from its parent and keeps the inherited rules
-                // as explicit copies. BUILTIN\Users gets full control, passed down to subfolders
-                // and files. A failure here is ignored and the file is still saved.
+                // as explicit copies. The signed-in user, whose SID names the folder, gets full
+                // control, passed down to subfolders and files. A failure here is ignored and the
+                // file is still saved.
                 try
                 {
                     // セキュリティをくれる
@@ -76,7 +78,7 @@ namespace Dashboard
                     // 親フォルダからの継承を断つ
                     ds.SetAccessRuleProtection(true, true);  // 親の継承を無効。現在の継承アクセス許可は保持する
                     // フルアクセス許可を与える
-                    FileSystemAccessRule fsar = new FileSystemAccessRule("BUILTIN\\Users", FileSystemRights.FullControl, (InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit), PropagationFlags.None, AccessControlType.Allow);
+                    FileSystemAccessRule fsar = new FileSystemAccessRule(new SecurityIdentifier(Path.GetFileName(tmpFolderName)), FileSystemRights.FullControl, (InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit), PropagationFlags.None, AccessControlType.Allow);
                     bool modified;
                     ds.ModifyAccessRule(AccessControlModification.Add, fsar, out modified);
                     Directory.SetAccessControl(tmpFolderName, ds);
