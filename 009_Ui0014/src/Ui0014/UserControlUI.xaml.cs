@@ -411,8 +411,8 @@ namespace Ui0014
         DispatcherTimer _dispatcherTimer;
 
         /// <summary>
-        /// The control last accepted as selected. It is null until the first click, which only
-        /// records it.
+        /// The control last accepted as selected. It is null until the first Checked event, which
+        /// only records it; the load raises that event for the control of the current mode.
         /// </summary>
         object _lastMode = null;
         event SettingChangedEventHandler _SettingChangedEvent;
@@ -481,14 +481,16 @@ namespace Ui0014
 
         #region static fields and method
         /// <summary>
-        /// Runs on any DieSoon change, to true or false. The IsAllocated check keeps a second
-        /// change from freeing the handle twice.
+        /// Runs on any DieSoon change, to true or false. The callback is unregistered and its
+        /// handle freed; the IsAllocated check keeps a second change from doing it twice.
         /// </summary>
         private static void OnDieSoon(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var c = d as UserControlUI;
             if (c != null && c._changeHandler.IsAllocated)
             {
+                // The driver must drop the callback before its delegate may be collected.
+                c._hmodeDll.UnregistTSMgrSettingChange((HModeDllWrapper.TSMgrSettingChangeHandler)c._changeHandler.Target);
                 c._changeHandler.Free();
             }
         }
@@ -558,20 +560,23 @@ namespace Ui0014
                             if (ctrl.Equals(sender))
                             {
                                 // Set before the request so that a callback fired during
-                                // SetRequestMode is not dropped by the _changeMode == 0 check.
+                                // SetRequestMode is not dropped by the _changeMode == 0 check,
+                                // and the timer runs before a completion can stop it.
+                                // Completion in the driver callback or expiry of this timer
+                                // hides the overlay and re-enables the panel.
                                 _changeMode = ctrl.Mode;
+                                _dispatcherTimer.Start();
                                 if (!_hmodeDll.SetRequestMode(ctrl.Mode))
                                 {
-                                    MessageBox.Show(Ui0014.Properties.Resources.Msg_ChangeModeFail, Ui0014.Properties.Resources.ItemName, MessageBoxButton.OK);
-                                    break;
+                                    // A refused request ends the switch as failed at once.
+                                    _dispatcherTimer.Stop();
+                                    ErrorModeSettingChange();
+                                    return;
                                 }
                             }
                         }
 
-                        // Completion in the driver callback or expiry of this timer hides the
-                        // overlay and re-enables the panel.
                         _lastMode = sender;
-                        _dispatcherTimer.Start();
                     }
                     else
                     {

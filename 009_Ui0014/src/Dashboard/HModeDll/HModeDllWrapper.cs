@@ -88,7 +88,7 @@ namespace Dashboard.HModeDll
         {
             public FailedException() : base() { }
             public FailedException(string message) : base(message) { }
-            public FailedException(string message, Exception inner) : base(message) { }
+            public FailedException(string message, Exception inner) : base(message, inner) { }
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Dashboard.HModeDll
         {
             public ExclusionException() : base() { }
             public ExclusionException(string message) : base(message) { }
-            public ExclusionException(string message, Exception inner) : base(message) { }
+            public ExclusionException(string message, Exception inner) : base(message, inner) { }
         }
 
         /// <summary>
