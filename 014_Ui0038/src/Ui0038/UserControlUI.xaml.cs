@@ -135,6 +135,7 @@ namespace Ui0038
 
                 // Stored as DWORD so the helper reads a number rather than a string.
                 reg_tb.SetValue(strRegName, nValue, RegistryValueKind.DWord);
+                bret = true;
             }
             catch (System.Exception exp)
             {
@@ -267,27 +268,29 @@ namespace Ui0038
         {
             try
             {
-                System.Diagnostics.Process newProcess = new System.Diagnostics.Process();
-                newProcess.StartInfo.FileName  = GetExecAppFilePath();
-                newProcess.StartInfo.Arguments = strCmd;
-                if (!newProcess.Start())
+                using (System.Diagnostics.Process newProcess = new System.Diagnostics.Process())
                 {
-                    return false;
-                }
+                    newProcess.StartInfo.FileName  = GetExecAppFilePath();
+                    newProcess.StartInfo.Arguments = strCmd;
+                    if (!newProcess.Start())
+                    {
+                        return false;
+                    }
 
-                // Runs on the UI thread, so the page stays frozen until the helper exits or 10
-                // seconds pass.
-                newProcess.WaitForExit(EXEC_APP_WAIT);
-                if (!newProcess.HasExited)
-                {
-                    return false;
-                }
-                if (newProcess.ExitCode == CMD_RESULT_FAILED)
-                {
-                    return false;
-                }
+                    // Runs on the UI thread, so the page stays frozen until the helper exits or 10
+                    // seconds pass.
+                    newProcess.WaitForExit(EXEC_APP_WAIT);
+                    if (!newProcess.HasExited)
+                    {
+                        return false;
+                    }
+                    if (newProcess.ExitCode == CMD_RESULT_FAILED)
+                    {
+                        return false;
+                    }
 
-                nResult = newProcess.ExitCode;
+                    nResult = newProcess.ExitCode;
+                }
             }
             catch (System.Exception exp)
             {
@@ -826,6 +829,7 @@ namespace Ui0038
                 MessageBox.Show(string.Format(Dashboard.Properties.Resources.ERROR_SETTING_SET_FAILED, Ui0038.Properties.Resources.ItemName), Dashboard.Properties.Resources.APP_NAME, MessageBoxButton.OK);
                 cbx.IsChecked = bOrg;
                 TaskTrayIcon = bOrg;
+                return;
             }
 
             checkDispTaskTray.IsChecked = !bOrg;
