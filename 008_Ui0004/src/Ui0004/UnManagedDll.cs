@@ -28,7 +28,11 @@ namespace Ui0004
 
         public bool Load(string lpFileName)
         {
-            // Calling Load again overwrites the handle without freeing the earlier one.
+            // Calling Load again frees the module loaded before.
+            if (moduleHandle != IntPtr.Zero)
+            {
+                FreeLibrary(moduleHandle);
+            }
             moduleHandle = LoadLibraryW(lpFileName);
             if(moduleHandle != IntPtr.Zero)
             {
@@ -53,6 +57,7 @@ namespace Ui0004
         public void Dispose()
         {
             FreeLibrary(moduleHandle);
+            moduleHandle = IntPtr.Zero;
         }
     }
 }

@@ -1035,18 +1035,19 @@ namespace Ui0004
                     // 電源プランが多くならないと予測
                     if (this.PowerPlanComboBox.SelectedIndex < this._PwrMng.PwrPlanList.Count)
                     {
-                        string aText = this._PwrMng.PwrPlanList[this.PowerPlanComboBox.SelectedIndex].PwrPlanName;
+                        // Plans are told apart by GUID, since two plans may share a name.
+                        Guid aSelectedGuid = this._PwrMng.PwrPlanList[this.PowerPlanComboBox.SelectedIndex].PwrPlanGuid;
 
                         // アクティブでない
-                        if (this._PwrMng.ActivePwrPlan.PwrPlanName != aText)
+                        if (this._PwrMng.ActivePwrPlan.PwrPlanGuid != aSelectedGuid)
                         {
                             Guid aPwrPlanGuid = Guid.Empty;
-                            // 電源プラン名で検索
+                            // 電源プランGUIDで検索
                             // 電源プラン選択
                             foreach (PwrPlanItem Item in this._PwrMng.PwrPlanList)
                             {
-                                // 名前が一致
-                                if (Item.PwrPlanName == aText)
+                                // GUIDが一致
+                                if (Item.PwrPlanGuid == aSelectedGuid)
                                 {
                                     aPwrPlanGuid = Item.PwrPlanGuid;
 
