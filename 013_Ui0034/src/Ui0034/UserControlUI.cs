@@ -95,6 +95,9 @@ namespace Ui0034
             public const uint SIID_SHIELD = 77;
             public const uint SHGSI_ICON = 0x000000100;
             public const uint SHGSI_SMALLICON = 0x000000001;
+
+            [DllImport("user32.dll")]
+            public static extern bool DestroyIcon(IntPtr hIcon);
         }
 
         private List<UtilButtonControl> ParseXmlUtilData()
@@ -118,6 +121,8 @@ namespace Ui0034
                     shildBitmap = Imaging.CreateBitmapSourceFromHIcon(icon.Handle, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
                 }
                 catch (Exception) { }
+                // The shell hands over the icon; the bitmap above is a copy of it.
+                NativeMethod.DestroyIcon(shineinfo.hIcon);
             }
 
             List<UtilButtonControl> buttons = new List<UtilButtonControl>();

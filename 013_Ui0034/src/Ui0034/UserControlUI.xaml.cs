@@ -148,6 +148,8 @@ namespace Ui0034
             public const uint SHGSI_ICON = 0x000000100;
             public const uint SHGSI_SMALLICON = 0x000000001;
             public const uint SIID_SHIELD = 0x00000004D;
+            [DllImport("user32.dll")]
+            public static extern bool DestroyIcon(IntPtr hIcon);
         }
 
         /// <summary>
@@ -248,6 +250,8 @@ namespace Ui0034
                 catch(Exception)
                 {
                 }
+                // The shell hands over the icon; the bitmap above is a copy of it.
+                NativeMethod.DestroyIcon(sii.hIcon);
             }
 
             var buttons = new List<UtilButtonControl>();
@@ -571,7 +575,7 @@ namespace Ui0034
 
             public int CompareTo(object obj)
             {
-                return Title.CompareTo(obj);
+                return Title.CompareTo(((TitleData)obj).Title);
             }
         }
 
@@ -593,7 +597,7 @@ namespace Ui0034
 
             public int CompareTo(object obj)
             {
-                return Type.CompareTo(obj);
+                return Type.CompareTo(((ImageData)obj).Type);
             }
         }
 

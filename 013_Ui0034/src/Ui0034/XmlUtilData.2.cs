@@ -22,9 +22,12 @@ namespace Ui0034
             {
                 try
                 {
-                    FileStream fs = new FileStream(appFile, FileMode.Open, FileAccess.Read);
-                    var serializer = new XmlSerializer(typeof(UiAppsInfo));
-                    var info = (UiAppsInfo)serializer.Deserialize(fs);
+                    UiAppsInfo info;
+                    using (FileStream fs = new FileStream(appFile, FileMode.Open, FileAccess.Read))
+                    {
+                        var serializer = new XmlSerializer(typeof(UiAppsInfo));
+                        info = (UiAppsInfo)serializer.Deserialize(fs);
+                    }
 
                     // An entry whose executable is missing is skipped and gets no button.
                     if (File.Exists(info.ExecuteFile))
@@ -122,7 +125,7 @@ namespace Ui0034
 
             public int CompareTo(object obj)
             {
-                return Title.CompareTo(obj);
+                return Title.CompareTo(((TitleData)obj).Title);
             }
         }
 
@@ -135,7 +138,7 @@ namespace Ui0034
 
             public int CompareTo(object obj)
             {
-                return Type.CompareTo(obj);
+                return Type.CompareTo(((ImageData)obj).Type);
             }
         }
 
