@@ -138,14 +138,18 @@ namespace Ui0048.ModeSelector
                 return;
             }
             // Hides the tile when SupportModes has no bit in common with ModeBit, e.g.
-            // SupportModes 0x05 and ModeBit 0x02 gives 0. Nothing here sets Visibility back, so a
-            // tile stays hidden even if a later SupportModes value includes its bit. ModeBit is
-            // read at change time, so it must be set before SupportModes for the test to use it.
+            // SupportModes 0x05 and ModeBit 0x02 gives 0, and shows it again when a later value
+            // includes its bit. ModeBit is read at change time, so it must be set before
+            // SupportModes for the test to use it.
             if ((objInstance.SupportModes & objInstance.ModeBit) == 0x00)
             {
                 // モードをサポートしていないコンポーネントは
                 // 画面に表示しない
                 objInstance.Visibility = System.Windows.Visibility.Hidden;
+            }
+            else
+            {
+                objInstance.Visibility = System.Windows.Visibility.Visible;
             }
         }
         static void OnCurrentModeChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
