@@ -77,24 +77,26 @@ namespace Ui0019
             }
             // Relative path, so it resolves against the process working directory. Exit code 1
             // means an unsupported model; any other code lets loading go on.
-            Process processExe = new Process();
-            processExe.StartInfo.FileName = "Control\\Ui0019\\Lidcheck.exe";
-            processExe.StartInfo.CreateNoWindow = true;
-            processExe.StartInfo.UseShellExecute = false;
-            try
+            using (Process processExe = new Process())
             {
-                processExe.Start();
-                // Blocks the UI thread until the checker exits.
-                processExe.WaitForExit();
+                processExe.StartInfo.FileName = "Control\\Ui0019\\Lidcheck.exe";
+                processExe.StartInfo.CreateNoWindow = true;
+                processExe.StartInfo.UseShellExecute = false;
+                try
+                {
+                    processExe.Start();
+                    // Blocks the UI thread until the checker exits.
+                    processExe.WaitForExit();
 
-                if (processExe.ExitCode == 1)
+                    if (processExe.ExitCode == 1)
+                    {
+                        return;
+                    }
+                }
+                catch (Exception e)
                 {
                     return;
                 }
-            }
-            catch (Exception e)
-            {
-                return;
             }
 
             // Check SIM is installed
@@ -271,6 +273,7 @@ namespace Ui0019
             catch
             {
             }
+            hotKey.Close();
 
             // With Fn lock off, the sound and icon options are disabled as well as unchecked,
             // matching the Fn lock handler.
