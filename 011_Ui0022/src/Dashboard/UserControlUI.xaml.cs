@@ -212,17 +212,18 @@ namespace Ui0022
                 try
                 {
                     Microsoft.Win32.RegistryKey OpenKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.CurrentUser, Microsoft.Win32.RegistryView.Registry64);
-                    Microsoft.Win32.RegistryKey MyKey = OpenKey.OpenSubKey(_RegPathCurrent, false);
-
-                    if (MyKey != null)
+                    using (Microsoft.Win32.RegistryKey MyKey = OpenKey.OpenSubKey(_RegPathCurrent, false))
                     {
-                        object tmpObj = MyKey.GetValue(_RegValueEnable);
-                        if (tmpObj != null)
+                        if (MyKey != null)
                         {
-                            // Any stored value other than the text "0" counts as enabled, so a
-                            // DWord 2 or a string "yes" both read as true.
-                            bool result = (tmpObj.ToString() != "0") ? true : false;
-                            return result;
+                            object tmpObj = MyKey.GetValue(_RegValueEnable);
+                            if (tmpObj != null)
+                            {
+                                // Any stored value other than the text "0" counts as enabled, so a
+                                // DWord 2 or a string "yes" both read as true.
+                                bool result = (tmpObj.ToString() != "0") ? true : false;
+                                return result;
+                            }
                         }
                     }
                 }
@@ -256,6 +257,7 @@ namespace Ui0022
                             {
                                 MyKey.SetValue(_RegValueEnable, 0, Microsoft.Win32.RegistryValueKind.DWord);
                             }
+                            MyKey.Close();
                         }
                         else if (bRetry == true)
                         {
@@ -266,7 +268,8 @@ namespace Ui0022
                                 MyKey = OpenKey.OpenSubKey(_RegPathRoot, true);
                                 if (MyKey != null)
                                 {
-                                    MyKey.CreateSubKey(_RegRelativeCurrent);
+                                    MyKey.CreateSubKey(_RegRelativeCurrent).Close();
+                                    MyKey.Close();
                                     // Loops back to reopen the newly created key; bRetry is
                                     // already false, so a second failure ends the loop instead of
                                     // spinning.
@@ -338,13 +341,15 @@ namespace Ui0022
             try
             {
                 Microsoft.Win32.RegistryKey OpenKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Microsoft.Win32.RegistryView.Registry64);
-                Microsoft.Win32.RegistryKey MyKey = OpenKey.OpenSubKey(_RegPathDefault, false);
-                if (MyKey != null)
+                using (Microsoft.Win32.RegistryKey MyKey = OpenKey.OpenSubKey(_RegPathDefault, false))
                 {
-                    object tmpObj = MyKey.GetValue(_RegValueEnable);
-                    if (tmpObj != null && tmpObj.ToString() != "0")
+                    if (MyKey != null)
                     {
-                        _bDefaultMode = true;
+                        object tmpObj = MyKey.GetValue(_RegValueEnable);
+                        if (tmpObj != null && tmpObj.ToString() != "0")
+                        {
+                            _bDefaultMode = true;
+                        }
                     }
                 }
             }
@@ -368,28 +373,30 @@ namespace Ui0022
                     try
                     {
                         Microsoft.Win32.RegistryKey OpenKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.CurrentUser, Microsoft.Win32.RegistryView.Registry64);
-                        Microsoft.Win32.RegistryKey MyKey = OpenKey.OpenSubKey(_RegPathCurrent, false);
-                        if (MyKey != null)
+                        using (Microsoft.Win32.RegistryKey MyKey = OpenKey.OpenSubKey(_RegPathCurrent, false))
                         {
-                            object tmpObj = MyKey.GetValue(_RegValueEnable);
-                            if (tmpObj != null)
+                            if (MyKey != null)
                             {
-                                string strVal = tmpObj.ToString();
-                                if (strVal == "0")
+                                object tmpObj = MyKey.GetValue(_RegValueEnable);
+                                if (tmpObj != null)
                                 {
-                                    uiSynchronizationContext.Post(
-                                        (events) =>
-                                        {
-                                            chkEnable.IsChecked = false;
-                                        }, null);
-                                }
-                                else
-                                {
-                                    uiSynchronizationContext.Post(
-                                        (events) =>
-                                        {
-                                            chkEnable.IsChecked = true;
-                                        }, null);
+                                    string strVal = tmpObj.ToString();
+                                    if (strVal == "0")
+                                    {
+                                        uiSynchronizationContext.Post(
+                                            (events) =>
+                                            {
+                                                chkEnable.IsChecked = false;
+                                            }, null);
+                                    }
+                                    else
+                                    {
+                                        uiSynchronizationContext.Post(
+                                            (events) =>
+                                            {
+                                                chkEnable.IsChecked = true;
+                                            }, null);
+                                    }
                                 }
                             }
                         }
