@@ -22,12 +22,14 @@ namespace Dashboard
             {
                 using (RegistryKey regKey = RegistryKey.OpenBaseKey(
                     RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(_RegPath, false))
-                if (regKey != null)
                 {
-                    String strTemp = regKey.GetValue(_RegValue).ToString();
-                    if (Directory.Exists(strTemp))
+                    if (regKey != null)
                     {
-                        _AppPath = strTemp;
+                        String strTemp = regKey.GetValue(_RegValue).ToString();
+                        if (Directory.Exists(strTemp))
+                        {
+                            _AppPath = strTemp;
+                        }
                     }
                 }
             }
