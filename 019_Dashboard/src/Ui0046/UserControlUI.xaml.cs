@@ -257,18 +257,19 @@ namespace Ui0046 {
         private bool ExecApp(string strCmd, ref int nResult)
         {
             try {
-                System.Diagnostics.Process eapp = new Process();
-                eapp.StartInfo.FileName = GetExecAppFilePath();
-                eapp.StartInfo.Arguments = strCmd;
-                eapp.Start();
-                eapp.WaitForExit( EXEC_APP_WAIT);
-                if (eapp.HasExited != true) {
-                    return false;
+                using (System.Diagnostics.Process eapp = new Process()) {
+                    eapp.StartInfo.FileName = GetExecAppFilePath();
+                    eapp.StartInfo.Arguments = strCmd;
+                    eapp.Start();
+                    eapp.WaitForExit( EXEC_APP_WAIT);
+                    if (eapp.HasExited != true) {
+                        return false;
+                    }
+                    if (eapp.ExitCode == CMD_RESULT_FAILED) {
+                        return false;
+                    }
+                    nResult = eapp.ExitCode;
                 }
-                if (eapp.ExitCode == CMD_RESULT_FAILED) {
-                    return false;
-                }
-                nResult = eapp.ExitCode;
             } catch (Exception) {
                 return false;
             }
@@ -414,29 +415,29 @@ namespace Ui0046 {
             // counts as non-default.
             string APP_REG_KEY = REG_APPKEY;
             try {
-                RegistryKey key;
-                key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(APP_REG_KEY);
-                if (key == null) {
-                    // 未設定の場合は 初期値以外として扱う
-                    return false;
-                }
+                using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(APP_REG_KEY)) {
+                    if (key == null) {
+                        // 未設定の場合は 初期値以外として扱う
+                        return false;
+                    }
 
-                if (Convert.ToBoolean(key.GetValue(REG_VALUE_ENABLE_APP, INIT_ENABLE_APP)) != INIT_ENABLE_APP) {
-                    return false;
-                }
+                    if (Convert.ToBoolean(key.GetValue(REG_VALUE_ENABLE_APP, INIT_ENABLE_APP)) != INIT_ENABLE_APP) {
+                        return false;
+                    }
 
-                if (Convert.ToDouble(key.GetValue(REG_VALUE_SCALE, INIT_SCALE * MATH_SCALE)) != INIT_SCALE * MATH_SCALE) {
-                    return false;
-                }
+                    if (Convert.ToDouble(key.GetValue(REG_VALUE_SCALE, INIT_SCALE * MATH_SCALE)) != INIT_SCALE * MATH_SCALE) {
+                        return false;
+                    }
 
-                if (Convert.ToBoolean(key.GetValue(REG_VALUE_HIDE_INSIDE, HIDE_APP_INSIDE)) != HIDE_APP_INSIDE) {
-                    return false;
-                }
+                    if (Convert.ToBoolean(key.GetValue(REG_VALUE_HIDE_INSIDE, HIDE_APP_INSIDE)) != HIDE_APP_INSIDE) {
+                        return false;
+                    }
 
-                // IsChecked is a bool?, so a null state compares unequal and counts as
-                // non-default.
-                if (checkBoxSupport.IsChecked != DEFAULT_SUPPORT) {
-                    return false;
+                    // IsChecked is a bool?, so a null state compares unequal and counts as
+                    // non-default.
+                    if (checkBoxSupport.IsChecked != DEFAULT_SUPPORT) {
+                        return false;
+                    }
                 }
             } catch (Exception) {
                 return false;
