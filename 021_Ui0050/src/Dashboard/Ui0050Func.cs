@@ -82,27 +82,29 @@ namespace Dashboard
         {
             try
             {
-                Process execProcess = new Process();
-                execProcess.StartInfo.FileName = strExecFileName;
-                execProcess.StartInfo.Arguments = strCmd;
-
-                execProcess.Start();
-
-                execProcess.WaitForExit(EXEC_APP_WAIT);
-
-                // A helper still running after EXEC_APP_WAIT is left running, and the call counts
-                // as failed.
-                if (execProcess.HasExited == false)
-                {//process timeout
-                    return false;
-                }
-
-                if (execProcess.ExitCode == CMD_RESULT_FAILED)
+                using (Process execProcess = new Process())
                 {
-                    return false;
-                }
+                    execProcess.StartInfo.FileName = strExecFileName;
+                    execProcess.StartInfo.Arguments = strCmd;
 
-                nResult = execProcess.ExitCode;
+                    execProcess.Start();
+
+                    execProcess.WaitForExit(EXEC_APP_WAIT);
+
+                    // A helper still running after EXEC_APP_WAIT is left running, and the call counts
+                    // as failed.
+                    if (execProcess.HasExited == false)
+                    {//process timeout
+                        return false;
+                    }
+
+                    if (execProcess.ExitCode == CMD_RESULT_FAILED)
+                    {
+                        return false;
+                    }
+
+                    nResult = execProcess.ExitCode;
+                }
             }
             catch (Exception)
             {
