@@ -45,7 +45,7 @@ namespace Ui0003
         {
             this.imgEnableList.Add(new BitmapImage(new Uri("pack://application:,,,/Ui0003;component/Images/business/status_icon_mic_normal.png")));
             this.imgEnableList.Add(new BitmapImage(new Uri("pack://application:,,,/Ui0003;component/Images/field/status_icon_mic_normal.png")));
-            this.imgDisableList.Add(new BitmapImage(new Uri("pack://application:,,,/Ui0003;component/Images/field/status_icon_mic_disable.png")));
+            this.imgDisableList.Add(new BitmapImage(new Uri("pack://application:,,,/Ui0003;component/Images/business/status_icon_mic_disable.png")));
             this.imgDisableList.Add(new BitmapImage(new Uri("pack://application:,,,/Ui0003;component/Images/field/status_icon_mic_disable.png")));
 
             InitializeComponent();
@@ -80,7 +80,9 @@ namespace Ui0003
             }
             catch (Exception except)
             {
+                // Without its notifications the panel is not attached.
                 _bloaded = false;
+                return;
             }
             // If the initial read fails, both controls show level 0 and unmuted, and they stay
             // disabled until a later tick succeeds.
