@@ -44,15 +44,17 @@ namespace Ui0026
             {
                 try
                 {
-                    RegistryKey key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).OpenSubKey(_RegPathCurrent, false);
-                    if (key != null)
+                    using (RegistryKey key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).OpenSubKey(_RegPathCurrent, false))
                     {
-                        object keyDt = key.GetValue(_RegValueEnable);
-                        if (keyDt != null && keyDt.ToString() != "0")
+                        if (key != null)
                         {
-                            return true;
+                            object keyDt = key.GetValue(_RegValueEnable);
+                            if (keyDt != null && keyDt.ToString() != "0")
+                            {
+                                return true;
+                            }
+                            return false;
                         }
-                        return false;
                     }
                 }
                 catch (Exception)
@@ -63,8 +65,9 @@ namespace Ui0026
             set
             {
                 // Writes go through the dashboard's helper DLL rather than RegistryKey. It takes
-                // the path and value by ref, hence the local copies of the constants. Any failure
-                // is swallowed, so the checkbox can show a state that was never stored.
+                // the path and value by ref, hence the local copies of the constants. A failure
+                // is reported and the checkbox goes back to the stored state.
+                bool bStored = false;
                 try
                 {
                     CMiscDLL cMisc = _CommonCtrl.GetDashboardDataContext().MiscDLL;
@@ -72,15 +75,23 @@ namespace Ui0026
                     string RegValue = _RegValueEnable;
                     if (value == true)
                     {
-                        cMisc.Reg_SetValue(ref RegPath, ref RegValue, 1u);
+                        bStored = cMisc.Reg_SetValue(ref RegPath, ref RegValue, 1u);
                     }
                     else
                     {
-                        cMisc.Reg_SetValue(ref RegPath, ref RegValue, 0u);
+                        bStored = cMisc.Reg_SetValue(ref RegPath, ref RegValue, 0u);
                     }
                 }
                 catch (Exception)
                 {
+                }
+                if (bStored == false)
+                {
+                    MessageBox.Show(string.Format(Dashboard.Properties.Resources.ERROR_SETTING_SET_FAILED, Properties.Resources.ItemName), Dashboard.Properties.Resources.APP_NAME, MessageBoxButton.OK);
+                    // With _bloaded false the handler raised here writes nothing.
+                    _bloaded = false;
+                    chkEnable.IsChecked = !value;
+                    _bloaded = true;
                 }
             }
         }
@@ -226,13 +237,15 @@ namespace Ui0026
             _bDefaultMode = false;
             try
             {
-                RegistryKey key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).OpenSubKey(_RegPathDefault, false);
-                if (key != null)
+                using (RegistryKey key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).OpenSubKey(_RegPathDefault, false))
                 {
-                    object keyDt = key.GetValue(_RegValueEnable);
-                    if (keyDt != null && keyDt.ToString() != "0")
+                    if (key != null)
                     {
-                        _bDefaultMode = true;
+                        object keyDt = key.GetValue(_RegValueEnable);
+                        if (keyDt != null && keyDt.ToString() != "0")
+                        {
+                            _bDefaultMode = true;
+                        }
                     }
                 }
             }
@@ -241,15 +254,17 @@ namespace Ui0026
             }
             try
             {
-                RegistryKey key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).OpenSubKey(_RegPathApplication, false);
-                if (key != null)
+                using (RegistryKey key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).OpenSubKey(_RegPathApplication, false))
                 {
-                    object keyDt = key.GetValue(_RegValueApplication);
-                    if (keyDt != null)
+                    if (key != null)
                     {
-                        // If this is not found, _szExePath stays null and starting the tool later
-                        // fails inside the caught Start call.
-                        _szExePath = keyDt.ToString();
+                        object keyDt = key.GetValue(_RegValueApplication);
+                        if (keyDt != null)
+                        {
+                            // If this is not found, _szExePath stays null and starting the tool later
+                            // fails inside the caught Start call.
+                            _szExePath = keyDt.ToString();
+                        }
                     }
                 }
             }
@@ -281,17 +296,19 @@ namespace Ui0026
                 // launch failure is ignored and the stored value stays enabled.
                 Mode = true;
                 // 設定ツール起動
-                Process myProcess = new Process();
-                myProcess.StartInfo.FileName = _szExePath;
-                myProcess.StartInfo.Arguments = null;
-                myProcess.StartInfo.Verb = null;
-                myProcess.StartInfo.WorkingDirectory = Path.GetDirectoryName(_szExePath);
-                try
+                using (Process myProcess = new Process())
                 {
-                    myProcess.Start();
-                }
-                catch (Exception )
-                {
+                    myProcess.StartInfo.FileName = _szExePath;
+                    myProcess.StartInfo.Arguments = null;
+                    myProcess.StartInfo.Verb = null;
+                    myProcess.StartInfo.WorkingDirectory = Path.GetDirectoryName(_szExePath);
+                    try
+                    {
+                        myProcess.Start();
+                    }
+                    catch (Exception )
+                    {
+                    }
                 }
             }
             // Notifies even during initialisation. No handler is attached at that point, because
