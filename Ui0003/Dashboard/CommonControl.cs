@@ -20,10 +20,10 @@ namespace Dashboard
             _ItemName = Ui0003.Properties.Resources.ItemName;
             // The assembly must carry an AssemblyTitle attribute, because indexing [0] throws when
             // it is absent.
-            var fileVer = (System.Reflection.AssemblyTitleAttribute)System.Reflection.Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(System.Reflection.AssemblyTitleAttribute), false)[0];
+            var titleAttribute = (System.Reflection.AssemblyTitleAttribute)System.Reflection.Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(System.Reflection.AssemblyTitleAttribute), false)[0];
             // No separator is inserted, so ControlFolderPath must end with one: "Controls\" and a
             // title of "Mic" give "Controls\Mic".
-            _DllControlPath = String.Format("{0}{1}", _DashboardDataContext.ControlFolderPath,(string)fileVer.Title);
+            _DllControlPath = String.Format("{0}{1}", _DashboardDataContext.ControlFolderPath,titleAttribute.Title);
             return true;
         }
 
