@@ -29,7 +29,7 @@ namespace Ui0003
         private bool _bloaded;
         private ICommonControl _CommonCtrl;
         private DispatcherTimer dispatcherTimer;
-        private GCHandle _functionVolumeNotifyCCHandle;
+        private GCHandle _functionVolumeNotifyGCHandle;
         private FunctionNotify _functionVolumeNotify;
         private GCHandle _functionDeviceNotifyGCHandle;
         private FunctionNotify _functionDeviceNotify;
@@ -72,7 +72,7 @@ namespace Ui0003
                 _functionDeviceNotifyGCHandle = GCHandle.Alloc(_functionDeviceNotify);
                 IntPtr ptr = Marshal.GetFunctionPointerForDelegate(_functionDeviceNotify);
                 _functionVolumeNotify = new FunctionNotify(OnNotify);
-                _functionVolumeNotifyCCHandle = GCHandle.Alloc(_functionVolumeNotify);
+                _functionVolumeNotifyGCHandle = GCHandle.Alloc(_functionVolumeNotify);
                 IntPtr ptrVolumeNotify = Marshal.GetFunctionPointerForDelegate(_functionVolumeNotify);
 
                 NativeMethods.RegistDefaultDeviceChanged(_functionDeviceNotify);
@@ -116,7 +116,7 @@ namespace Ui0003
             NativeMethods.UnregistDefaultDeviceChanged(_functionDeviceNotify);
 
             _functionDeviceNotifyGCHandle.Free();
-            _functionVolumeNotifyCCHandle.Free();
+            _functionVolumeNotifyGCHandle.Free();
         }
         public bool LoadedSuccess
         {
