@@ -56,8 +56,7 @@ namespace Ui0022
                             {
                                 // Any stored value other than the text "0" counts as enabled, so a
                                 // DWord 2 or a string "yes" both read as true.
-                                bool result = (tmpObj.ToString() != "0") ? true : false;
-                                return result;
+                                return (tmpObj.ToString() != "0") ? true : false;
                             }
                         }
                     }
@@ -169,7 +168,7 @@ namespace Ui0022
             ImageIcon.ImageList = Images;
             // Skin is used directly as an index: 0 picks the business image, 1 the field image;
             // any other value throws here and the panel is not marked loaded.
-            ImageIcon.Source = (ImageSource)Images[(int)(_CommonCtrl.GetDashboardDataContext().Skin)];
+            ImageIcon.Source = Images[(int)(_CommonCtrl.GetDashboardDataContext().Skin)];
 
             //登録情報の読み込み
             _bDefaultMode = false;
