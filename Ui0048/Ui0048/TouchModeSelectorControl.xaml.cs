@@ -75,7 +75,7 @@ namespace Ui0048
         {
             // Only Touch, Glove and Pen are listed here, so on a matching model SetMessage changes
             // just these three controls and the rest keep whatever text they already had.
-            var crazyInfo = new CMessageInfo("^CFXZ", new Dictionary<uint, CMessageInfo.CMessages>(){
+            var cfxzInfo = new CMessageInfo("^CFXZ", new Dictionary<uint, CMessageInfo.CMessages>(){
                 {
                     Modes.Touch,
                     new CMessageInfo.CMessages(
@@ -101,7 +101,7 @@ namespace Ui0048
                     )
                 }
             });
-            var masterInfoList = new CMessageInfo[] { crazyInfo };
+            var masterInfoList = new CMessageInfo[] { cfxzInfo };
             foreach(var e in masterInfoList)
             {
                 // The first entry whose pattern matches the model ID wins, so list order in
