@@ -30,7 +30,7 @@ namespace Dashboard.HModeDll
             public delegate uint GetHoldModeSupportFunction(ref HoldModeFunction function);
 
             [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-            public delegate uint GetHoldModeDefaultSettings(ref HoldModeSettings function);
+            public delegate uint GetHoldModeDefaultSettings(ref HoldModeSettings settings);
 
             [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
             public delegate uint GetHoldModeSettings(ref HoldModeSettings settings);
