@@ -106,7 +106,7 @@ namespace Ui0048.ModeSelector
         public String ImgFile
         {
             // Throws when no image has been set yet, because Source is then null.
-            get { return ((System.Windows.Controls.Image)imgIcon).Source.ToString(); }
+            get { return imgIcon.Source.ToString(); }
             set
             {
                 setSkinImageList(value);
