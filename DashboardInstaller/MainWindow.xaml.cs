@@ -13,14 +13,14 @@ namespace DashboardInstaller
     public partial class MainWindow : Window
     {
         /// <summary>
-        /// x becomes Top and y becomes Left. The next window gets (Top, Left) in that same order.
+        /// Opens at top, left. The next window gets (Top, Left) in that same order.
         /// </summary>
-        public MainWindow(double x, double y)
+        public MainWindow(double top, double left)
         {
             InitializeComponent();
 
-            Top  = x;
-            Left = y;
+            Top  = top;
+            Left = left;
 
             txtTitle.Content = String.Format(Properties.Resources.IDC_TEXT_CHANGE_INSTALL_OPTION, Title);
 

@@ -15,15 +15,15 @@ namespace DashboardInstaller
         private bool bFinished = false;
 
         /// <summary>
-        /// x becomes Top and y becomes Left, as in MainWindow. Custom install and modify wait for
+        /// Opens at top, left, as MainWindow does. Custom install and modify wait for
         /// Next; the other types run setup at once, the silent ones without showing the window.
         /// </summary>
-        public SelectFeatureWindow(double x, double y)
+        public SelectFeatureWindow(double top, double left)
         {
             InitializeComponent();
 
-            Top  = x;
-            Left = y;
+            Top  = top;
+            Left = left;
 
             txtTitle.Content = String.Format(Properties.Resources.IDC_TEXT_INSTALL_OPTION, Title);
             btnExport.Visibility = AppSettings.CommonSettings.ExportButtonEnable ? Visibility.Visible : Visibility.Collapsed;
