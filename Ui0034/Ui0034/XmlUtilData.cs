@@ -1,7 +1,0 @@
-using System.Xml.Serialization;
-using Windows.ApplicationModel;
-using Windows.System;
-
-namespace Ui0034
-{
-}
