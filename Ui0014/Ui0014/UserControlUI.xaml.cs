@@ -80,8 +80,8 @@ namespace Ui0014
         {
             // Keeps only the file name after the last '/'. Skin is cast to an index into imgList,
             // so the Business-then-Field order must match the numeric values of Skin.
-            var tmp = imgCtrl.Source.ToString().Split('/');
-            string imgPath = tmp[tmp.Count() - 1];
+            var uriParts = imgCtrl.Source.ToString().Split('/');
+            string imgPath = uriParts[uriParts.Count() - 1];
             // Takes the first namespace segment of the runtime type name ("Ui0014" from
             // "Ui0014.UserControlUI") as the assembly name in the pack URI. This works only while
             // the namespace root equals the assembly name.
