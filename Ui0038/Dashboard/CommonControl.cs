@@ -14,7 +14,7 @@ namespace Dashboard
         private string _DllControlPath;
 
         /// <summary>
-        /// Never assigned in the shown code, so GetItemButtonDataContext returns null.
+        /// Never assigned, so GetItemButtonDataContext returns null.
         /// </summary>
         private ItemButtonDataCotext _ItemButtonBinding;
         private DashboardDateContext _DashboardDataContext;

@@ -228,8 +228,7 @@ namespace Ui0038
         {
             // Packs a low word and a high word for the WM_COMMAND wParam. Example:
             // MakeWParam(32775, 0) gives 32775 (0x8007).
-            int temp = MakeLong(l, h);
-            return temp;
+            return MakeLong(l, h);
         }
 
         protected int MakeLong(int a, int b)
