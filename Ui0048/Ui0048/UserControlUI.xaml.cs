@@ -59,7 +59,7 @@ namespace Ui0048
                     MessageBox.Show(Properties.Resources.Msg_ChangeModeFail
                         , Properties.Resources.ItemName, MessageBoxButton.OK);
                     UpdateTouchscreenMode();
-                    IgnoredUserInterface(true);
+                    EnableUserInterface(true);
                     NotifySettingChanged();
                 }
             ));
@@ -380,7 +380,7 @@ namespace Ui0048
                 }
                 else
                 {
-                    IgnoredUserInterface(true);
+                    EnableUserInterface(true);
                 }
                 lock (noUpdateSettings)
                 {
@@ -441,7 +441,7 @@ namespace Ui0048
 
                             // The overlay goes up before the request is sent, and ChangeTouchMode
                             // takes it down on either outcome.
-                            IgnoredUserInterface(false);
+                            EnableUserInterface(false);
                             ChangeTouchMode(mode);
                         }
                    }));
@@ -459,17 +459,17 @@ namespace Ui0048
         }
 
         /// <summary>
-        /// The parameter reads inverted: true hides the loading overlay and enables both panels,
-        /// and false shows the overlay and locks the panels while a switch runs.
+        /// True hides the loading overlay and enables both panels, and false shows the overlay
+        /// and locks the panels while a switch runs.
         /// </summary>
-        void IgnoredUserInterface(bool ignored)
+        void EnableUserInterface(bool enable)
         {
             Visibility op = Visibility.Visible;
-            if (ignored) op = Visibility.Collapsed;
+            if (enable) op = Visibility.Collapsed;
 
             _customDataContext.loading.visibility = op;
-            _customDataContext.touchpanel.enable = ignored;
-            _customDataContext.disableFunction.enable = ignored;
+            _customDataContext.touchpanel.enable = enable;
+            _customDataContext.disableFunction.enable = enable;
         }
 
         /// <summary>
