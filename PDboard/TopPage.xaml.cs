@@ -701,7 +701,7 @@ namespace Dashboard
                 _bSelectedSettingButton = true;
                 SettingButton.Selected = true;
 
-                _DashboardDataContext.SelectedMainItemName = "MiPDSettings";
+                _DashboardDataContext.SelectedMainItemName = MIPDSETTINGS;
                 UserSettingXMLManager.MakeXMLFile(_DashboardDataContext);
 
                 SubItemBorder.Visibility = Visibility.Hidden;
