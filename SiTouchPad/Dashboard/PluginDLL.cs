@@ -57,14 +57,14 @@ namespace Dashboard
         {
             _DLLInfo = new ItemDLLInfo();
             // load the plugin
-            CommonControl _Common = new CommonControl();
+            CommonControl commonControl = new CommonControl();
             // The name and panel are filled in only when Load succeeds. Otherwise ItemName and
             // Panel keep their defaults from ItemDLLInfo.
-            _DLLInfo.Initialized = _Common.Load(DllFilePath, ref GlobalDataContext);
+            _DLLInfo.Initialized = commonControl.Load(DllFilePath, ref GlobalDataContext);
             if (_DLLInfo.Initialized)
             {
-                _DLLInfo.ItemName = _Common.ItemName();
-                _Control = new UserControlSubItem(_Common);
+                _DLLInfo.ItemName = commonControl.ItemName();
+                _Control = new UserControlSubItem(commonControl);
                 // Panel is set only when the control reports success. If it fails, Initialized
                 // stays true while Panel stays unset.
                 if (_Control.LoadedSuccess)
