@@ -27,8 +27,8 @@ namespace Dashboard
             // The control path is the host's control folder joined directly to this assembly's
             // title with no separator added. ControlFolderPath is therefore expected to end with a
             // separator already.
-            var pd = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyTitleAttribute));
-            _DllControlPath = string.Format("{0}{1}", _DashboardDataContext.ControlFolderPath, pd.Title);
+            var titleAttribute = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyTitleAttribute));
+            _DllControlPath = string.Format("{0}{1}", _DashboardDataContext.ControlFolderPath, titleAttribute.Title);
 
             return true;
         }
