@@ -81,8 +81,8 @@ namespace Ui0048
         }
 
         DispatcherTimer dispatcherTimerUpdateSettings = new DispatcherTimer();
-        class LockObject<Type> { public bool IsLock { get; set; } }
-        LockObject<bool> noUpdateSettings = new LockObject<bool>();
+        class LockObject { public bool IsLock { get; set; } }
+        LockObject noUpdateSettings = new LockObject();
         #endregion
 
         #region Constructor
