@@ -116,7 +116,7 @@ namespace Ui0014
             {
                 Loading.Visibility = Visibility.Collapsed;
                 MessageBox.Show(Ui0014.Properties.Resources.Msg_ChangeModeFail, Ui0014.Properties.Resources.ItemName, MessageBoxButton.OK);
-                panelTouchScreenMode.IsEnabled = true; ;
+                panelTouchScreenMode.IsEnabled = true;
                 if (_SettingChangedEvent != null)
                 {
                     _SettingChangedEvent(this, new RoutedEventArgs());
@@ -178,7 +178,7 @@ namespace Ui0014
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     Loading.Visibility = Visibility.Collapsed;
-                    panelTouchScreenMode.IsEnabled = true; ;
+                    panelTouchScreenMode.IsEnabled = true;
                     if (_SettingChangedEvent != null)
                     {
                         _SettingChangedEvent(this, new RoutedEventArgs());
