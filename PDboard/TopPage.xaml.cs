@@ -158,9 +158,9 @@ namespace Dashboard
 
         IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            // 0x800A is the message this window registers for itself. On receipt the window is
-            // brought to the foreground.
-            if (msg == 0x800A)
+            // App.WM_APP + 10 is the message this window registers for itself. On receipt the window
+            // is brought to the foreground.
+            if (msg == App.WM_APP + 10)
             {
                 SetForeGround();
                 handled = true;
