@@ -227,7 +227,7 @@ namespace Ui0019
             // CreateSubKey makes the key if it is absent, so hotKey is not null on success.
             RegistryKey hotKey = Registry.CurrentUser.CreateSubKey(SUBKEYHOTKEY);
             int iLockFn = -1;
-            int iMakSounds = -1;
+            int iMakeSounds = -1;
             int iShowIcon = -1;
             int iShowBar = -1;
             int iBarPos = -1;
@@ -244,7 +244,7 @@ namespace Ui0019
 
             try
             {
-                iMakSounds = (int)hotKey.GetValue(MAKESOUNDS);
+                iMakeSounds = (int)hotKey.GetValue(MAKESOUNDS);
             }
             catch
             {
@@ -288,7 +288,7 @@ namespace Ui0019
                 CheckBox_ShowIcon.IsEnabled = false;  
             }
 
-            if (iMakSounds == 1)
+            if (iMakeSounds == 1)
             {
                 CheckBox_MakeSound.IsChecked = true;
             }
