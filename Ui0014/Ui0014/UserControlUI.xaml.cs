@@ -606,9 +606,7 @@ namespace Ui0014
         /// <returns>true:success,false:fail</returns>
         public bool ImportSettings(object targetResource)
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -618,9 +616,7 @@ namespace Ui0014
         /// <returns>true:success,false:fail</returns>
         public bool ExportSettings(object targetResource)
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
         #endregion
 
