@@ -174,7 +174,7 @@ namespace Dashboard
             {
                 this.WindowState = System.Windows.WindowState.Normal;
             }
-            ForegroundWindow tForegroundWindow = new ForegroundWindow(new WindowInteropHelper(this).Handle);
+            new ForegroundWindow(new WindowInteropHelper(this).Handle);
         }
 
         // TopPage描画完了後に遅延実績するタイマーで起動
