@@ -34,10 +34,10 @@ namespace Ui0050
         {
             get
             {
-                int nRet = (int)Ui0050Func.CMD_RESULT_FAILED;
+                int nRet = Ui0050Func.CMD_RESULT_FAILED;
                 if(Ui0050Func.GetDefaultNotifyFan(ref nRet))
                 {
-                    return (nRet == (int)Ui0050Func.DEFAULT_VAL_NOTIFY_FAN) ? true : false;
+                    return (nRet == Ui0050Func.DEFAULT_VAL_NOTIFY_FAN) ? true : false;
                 }
                 else
                 {
@@ -60,10 +60,10 @@ namespace Ui0050
         {
             get
             {
-                int nRet = (int)Ui0050Func.CMD_RESULT_FAILED;
+                int nRet = Ui0050Func.CMD_RESULT_FAILED;
                 if(Ui0050Func.GetCurrentNotifyFan(ref nRet))
                 {
-                    return (nRet == (int)Ui0050Func.NOTIFY_VALUE_SHOW) ? true : false;
+                    return (nRet == Ui0050Func.NOTIFY_VALUE_SHOW) ? true : false;
                 }
                 else
                 {
@@ -72,10 +72,10 @@ namespace Ui0050
             }
             set
             {
-                int nRet = (int)Ui0050Func.CMD_RESULT_FAILED;
+                int nRet = Ui0050Func.CMD_RESULT_FAILED;
                 // Success needs both a completed helper run and a result other than
                 // CMD_RESULT_FAILED.
-                if(!(Ui0050Func.SetCurrentNotifyFan(value, ref nRet) && nRet != (int)Ui0050Func.CMD_RESULT_FAILED))
+                if(!(Ui0050Func.SetCurrentNotifyFan(value, ref nRet) && nRet != Ui0050Func.CMD_RESULT_FAILED))
                 {
                     // No message during a restore-default pass, and none when the helper is
                     // missing, since the checkbox is then collapsed.
@@ -94,10 +94,10 @@ namespace Ui0050
         {
             get
             {
-                int nRet = (int)Ui0050Func.CMD_RESULT_FAILED;
+                int nRet = Ui0050Func.CMD_RESULT_FAILED;
                 if(Ui0050Func.GetDefaultNotifyDust(ref nRet))
                 {
-                    return (nRet == (int)Ui0050Func.DEFAULT_VAL_NOTIFY_DUST) ? true : false;
+                    return (nRet == Ui0050Func.DEFAULT_VAL_NOTIFY_DUST) ? true : false;
                 }
                 else
                 {
@@ -115,10 +115,10 @@ namespace Ui0050
         {
             get
             {
-                int nRet = (int)Ui0050Func.CMD_RESULT_FAILED;
+                int nRet = Ui0050Func.CMD_RESULT_FAILED;
                 if(Ui0050Func.GetCurrentNotifyDust(ref nRet))
                 {
-                    return (nRet == (int)Ui0050Func.NOTIFY_VALUE_SHOW) ? true : false;
+                    return (nRet == Ui0050Func.NOTIFY_VALUE_SHOW) ? true : false;
                 }
                 else
                 {
@@ -127,8 +127,8 @@ namespace Ui0050
             }
             set
             {
-                int nRet = (int)Ui0050Func.CMD_RESULT_FAILED;
-                if(!(Ui0050Func.SetCurrentNotifyDust(value, ref nRet) && nRet != (int)Ui0050Func.CMD_RESULT_FAILED))
+                int nRet = Ui0050Func.CMD_RESULT_FAILED;
+                if(!(Ui0050Func.SetCurrentNotifyDust(value, ref nRet) && nRet != Ui0050Func.CMD_RESULT_FAILED))
                 {
                     if(!_CommonCtrl.GetDashboardDataContext().RestoreDefaultMode &&
                         Ui0050Func.IsExistExecApp_Dust())
