@@ -103,26 +103,26 @@ namespace Ui0034
         private List<UtilButtonControl> ParseXmlUtilData()
         {
             // get shield icon
-            System.Windows.Media.ImageSource shildBitmap = null;
-            NativeMethod.SHSTOCKICONINFO shineinfo = new NativeMethod.SHSTOCKICONINFO();
+            System.Windows.Media.ImageSource shieldBitmap = null;
+            NativeMethod.SHSTOCKICONINFO sii = new NativeMethod.SHSTOCKICONINFO();
             // SHGetStockIconInfo reads cbSize to check the struct layout, so it must be set before
             // the call.
-            shineinfo.cbSize = Marshal.SizeOf(shineinfo);
-            NativeMethod.SHGetStockIconInfo(NativeMethod.SIID_SHIELD, NativeMethod.SHGSI_ICON, ref shineinfo);
-            // If no icon handle comes back, shildBitmap stays null and admin buttons show no
+            sii.cbSize = Marshal.SizeOf(sii);
+            NativeMethod.SHGetStockIconInfo(NativeMethod.SIID_SHIELD, NativeMethod.SHGSI_ICON, ref sii);
+            // If no icon handle comes back, shieldBitmap stays null and admin buttons show no
             // shield.
-            if (IntPtr.Zero != shineinfo.hIcon)
+            if (IntPtr.Zero != sii.hIcon)
             {
-                Icon icon = Icon.FromHandle(shineinfo.hIcon);
+                Icon icon = Icon.FromHandle(sii.hIcon);
                 try
                 {
                     // A failed conversion is ignored and leaves the shield empty instead of
                     // stopping the buttons.
-                    shildBitmap = Imaging.CreateBitmapSourceFromHIcon(icon.Handle, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                    shieldBitmap = Imaging.CreateBitmapSourceFromHIcon(icon.Handle, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
                 }
                 catch (Exception) { }
                 // The shell hands over the icon; the bitmap above is a copy of it.
-                NativeMethod.DestroyIcon(shineinfo.hIcon);
+                NativeMethod.DestroyIcon(sii.hIcon);
             }
 
             List<UtilButtonControl> buttons = new List<UtilButtonControl>();
@@ -144,7 +144,7 @@ namespace Ui0034
                         context.local.Source = x.GetImage(context.dashboard.Skin);
                         if (x.Administrator)
                         {
-                            context.local.ShieldSource = shildBitmap;
+                            context.local.ShieldSource = shieldBitmap;
                         }
                         context.local.ImgList = new List<System.Windows.Media.ImageSource>();
                         foreach (var skin in Enum.GetValues(typeof(SkinType)))

@@ -230,21 +230,21 @@ namespace Ui0034
         private List<UtilButtonControl> ParseXmlUtilData()
         {
             // 管理者アイコン作成
-            BitmapSource shildBitmap = null;
+            BitmapSource shieldBitmap = null;
             var sii = new NativeMethod.SHSTOCKICONINFO();
             // cbSize must hold the struct's marshalled size before the call, or the shell does not
             // fill it.
             sii.cbSize = Marshal.SizeOf(sii);
             NativeMethod.SHGetStockIconInfo(NativeMethod.SIID_SHIELD, NativeMethod.SHGSI_ICON, ref sii);
-            // A zero handle, or a failed conversion below, leaves shildBitmap null, so
+            // A zero handle, or a failed conversion below, leaves shieldBitmap null, so
             // administrator tools then show no shield.
             if(sii.hIcon != (IntPtr)0)
             {
-                var sieldIcond = System.Drawing.Icon.FromHandle(sii.hIcon);
+                var shieldIcon = System.Drawing.Icon.FromHandle(sii.hIcon);
                 try
                 {
-                    shildBitmap = Imaging.CreateBitmapSourceFromHIcon(
-                        sieldIcond.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions()
+                    shieldBitmap = Imaging.CreateBitmapSourceFromHIcon(
+                        shieldIcon.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions()
                     );
                 }
                 catch(Exception)
@@ -284,7 +284,7 @@ namespace Ui0034
                         context.local.Source = x.GetImage(context.dashboard.Skin);
                         if(x.Administrator)
                         {
-                            context.local.ShieldSource = shildBitmap;
+                            context.local.ShieldSource = shieldBitmap;
                         }
                         context.local.ImgList = new List<System.Windows.Media.ImageSource>();
                         foreach(SkinType skin in Enum.GetValues(typeof(SkinType)))
@@ -657,8 +657,8 @@ namespace Ui0034
                         {
                             foreach(var image in info.Images)
                             {
-                                var imgage = new BitmapImage(new Uri(image.File, UriKind.RelativeOrAbsolute));
-                                if(null == imgage)
+                                var skinImage = new BitmapImage(new Uri(image.File, UriKind.RelativeOrAbsolute));
+                                if(null == skinImage)
                                 {
                                     executable = false;
                                     break;
