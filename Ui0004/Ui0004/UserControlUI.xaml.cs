@@ -201,7 +201,7 @@ namespace Ui0004
 
             // データバインディング
             Binding bindingTopPageLoaded = new Binding();
-            bindingTopPageLoaded.Source = this._CommonCtrl.GetDashboardDataContext(); ;
+            bindingTopPageLoaded.Source = this._CommonCtrl.GetDashboardDataContext();
             bindingTopPageLoaded.Path = new PropertyPath("TopPageLoaded");
             bindingTopPageLoaded.Mode = BindingMode.OneWay;
             bindingTopPageLoaded.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
@@ -1246,7 +1246,7 @@ namespace Ui0004
             uint uValue = Data.uVideo;
             uint uPlan = Data.uVideo;
             // The slider is 0-based and the stored code is 1-based, so position 0 is stored as 1.
-            uPlan = (uint)(this.IntelDisplayPowerSavingSlider.Value) + (uint)1;
+            uPlan = (uint)(this.IntelDisplayPowerSavingSlider.Value) + 1;
 
             if (uValue != uPlan)
             {
@@ -1303,7 +1303,7 @@ namespace Ui0004
             EX_SETTINGS Data = this._PwrMng.ActivePwrPlan.ExData.exCurrent;
             uint uValue = Data.uScrSaver;
             uint uPlan = Data.uScrSaver;
-            uPlan = (uint)(this.ScreenSaverSlider.Value) + (uint)1;
+            uPlan = (uint)(this.ScreenSaverSlider.Value) + 1;
 
             if (uValue != uPlan)
             {
