@@ -26,12 +26,12 @@ namespace Ui0043
 		/// <returns></returns>
 		public bool IsSupportedBatteryMode(ref CMiscDLL _Misc, ref bool bBattMode)
 		{
-			byte ecPortSize = 0;
-			byte ecDataSize = 0;
-			// Treated as supported only for an EC reporting port size 0 and data size 3, and only
+			byte ecErrorRet = 0;
+			byte ecType = 0;
+			// Treated as supported only for an EC reporting no error (0) and type 3, and only
 			// if the mode can then be read.
-			if (MiscError.MISC_SUCCESS != _Misc.CheckEcType(ref ecPortSize, ref ecDataSize)) { return (false); }
-			if ((0 != ecPortSize) || (3 != ecDataSize)) { return (false); }
+			if (MiscError.MISC_SUCCESS != _Misc.CheckEcType(ref ecErrorRet, ref ecType)) { return (false); }
+			if ((0 != ecErrorRet) || (3 != ecType)) { return (false); }
 			if (GetBatteryMode(ref _Misc, ref bBattMode)) { return (true); }
 
 			return false;
@@ -72,24 +72,24 @@ namespace Ui0043
 		}
 		public bool GetBatteryMode( ref CMiscDLL _Misc, ref bool bBatteryMode)
 		{
-			byte expectedResult = 0x00;
+			byte errorRet = 0x00;
 			// 0x18 << 3 is 0xC0 (192). As a constant that fits in a byte, it needs no cast.
-			byte paramSize = 0x18 << 3;		// 3bit left shift 
+			byte ecCommand = 0x18 << 3;		// 3bit left shift 
 			byte paramID = 0x8c;
 			byte paramCount = 0x00;
-			byte retval = 0x00;
+			byte paramValue = 0x00;
+			byte cmdRet = 0x00;
 			byte batteryMode = 0x00;
 			byte reserved1 = 0x00;
 			byte reserved2 = 0x00;
-			byte reserved3 = 0x00;
-			// A read succeeds only when expectedResult and batteryMode both come back zero. The
-			// mode is then in reserved1, where zero means slow and anything else means standard.
-			if (MiscError.MISC_SUCCESS != _Misc.ExecuteEcH8(ref expectedResult, paramSize, paramID, paramCount, retval, ref batteryMode, ref reserved1, ref reserved2, ref reserved3) ) { return (false); }
+			// A read succeeds only when errorRet and cmdRet both come back zero. The mode is then in
+			// batteryMode, where zero means slow and anything else means standard.
+			if (MiscError.MISC_SUCCESS != _Misc.ExecuteEcH8(ref errorRet, ecCommand, paramID, paramCount, paramValue, ref cmdRet, ref batteryMode, ref reserved1, ref reserved2) ) { return (false); }
 			// ec get battery mode.
-			if( (expectedResult == 0x00 ) && ( batteryMode == 0x00 ))
+			if( (errorRet == 0x00 ) && ( cmdRet == 0x00 ))
 			{	
 				//return success
-				if( reserved1 == 0x00)
+				if( batteryMode == 0x00)
 				{
 					bBatteryMode = false;
 				}
@@ -104,21 +104,21 @@ namespace Ui0043
 
 		public bool SetBatteryMode(ref CMiscDLL _Misc, bool bBatteryMode)
 		{
-			byte expectedResult = 0x00;
-			byte paramSize = 0x18 << 3; // 3bit left shift 
+			byte errorRet = 0x00;
+			byte ecCommand = 0x18 << 3; // 3bit left shift 
 			byte paramID = 0x8c;
 			byte paramCount = 0x01;
 			// The mode is sent as 1 for standard and 0 for slow, the same values stored in the
 			// registry.
-			byte reserved1 = ( bBatteryMode == true ) ? (byte)0x01:(byte)0x00;
+			byte paramValue = ( bBatteryMode == true ) ? (byte)0x01:(byte)0x00;
+			byte cmdRet = 0x00;
+			byte reserved1 = 0x00;
 			byte reserved2 = 0x00;
 			byte reserved3 = 0x00;
-			byte reserved4 = 0x00;
-			byte reserved5 = 0x00;
 
-			if (MiscError.MISC_SUCCESS != _Misc.ExecuteEcH8(ref expectedResult, paramSize, paramID, paramCount, reserved1, ref reserved2, ref reserved3, ref reserved4, ref reserved5)) { return (false); }
+			if (MiscError.MISC_SUCCESS != _Misc.ExecuteEcH8(ref errorRet, ecCommand, paramID, paramCount, paramValue, ref cmdRet, ref reserved1, ref reserved2, ref reserved3)) { return (false); }
 			// ec set battery mode.
-			if ((expectedResult == 0x00) && (reserved2 == 0x00))
+			if ((errorRet == 0x00) && (cmdRet == 0x00))
 			{
 				//return success
 				//write to current registory
