@@ -591,23 +591,23 @@ namespace Dashboard
             {
                 // Star weights split width into left, main and right columns. The matching *2
                 // columns in the scroll area get the same weights so both rows line up.
-                this.SpaceAreaLeftWidth.Width = new GridLength(5, GridUnitType.Star);
-                this.MainItemAreaWidth.Width = new GridLength(885, GridUnitType.Star);
-                this.SpaceAreaRightWidth.Width = new GridLength(100, GridUnitType.Star);
-                this.SpaceAreaLeftWidth2.Width = new GridLength(5, GridUnitType.Star);
-                this.MainItemAreaWidth2.Width = new GridLength(885, GridUnitType.Star);
-                this.SpaceAreaRightWidth2.Width = new GridLength(100, GridUnitType.Star);
+                this.SpaceAreaLeftWidth.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_LEFT_AREA, GridUnitType.Star);
+                this.MainItemAreaWidth.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_CONTENT_AREA, GridUnitType.Star);
+                this.SpaceAreaRightWidth.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_RIGHT_AREA, GridUnitType.Star);
+                this.SpaceAreaLeftWidth2.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_LEFT_AREA, GridUnitType.Star);
+                this.MainItemAreaWidth2.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_CONTENT_AREA, GridUnitType.Star);
+                this.SpaceAreaRightWidth2.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_RIGHT_AREA, GridUnitType.Star);
 
                 if (tSmallDisplay == true)
                 {
-                    this.MainItemAreaHeight.Height = new GridLength(117, GridUnitType.Star);
-                    this.ContentAreaHeight.Height = new GridLength(693, GridUnitType.Star);
+                    this.MainItemAreaHeight.Height = new GridLength(CommonConstant.RATE_MAIN_ITEM_AREA_HEIGHT_FOR_SMALLDISPLAY, GridUnitType.Star);
+                    this.ContentAreaHeight.Height = new GridLength(CommonConstant.RATE_CONTENT_AREA_HEIGHT_FOR_SMALLDISPLAY, GridUnitType.Star);
                     this.MinHeight = tMaxWindowRect.Height;
                     this.MinWidth = tMaxWindowRect.Width;
                 } else
                 {
-                    this.MainItemAreaHeight.Height = new GridLength(90, GridUnitType.Star);
-                    this.ContentAreaHeight.Height = new GridLength(720, GridUnitType.Star);
+                    this.MainItemAreaHeight.Height = new GridLength(CommonConstant.RATE_MAIN_ITEM_AREA_HEIGHT, GridUnitType.Star);
+                    this.ContentAreaHeight.Height = new GridLength(CommonConstant.RATE_CONTENT_AREA_HEIGHT, GridUnitType.Star);
                     // Frame and caption height are taken out before scaling by 0.9 and then added
                     // back. This way only the client area shrinks, not the window chrome.
                     this.MinHeight = ((tMaxWindowRect.Height - tResizeFrameHorizontalBorderHeight) * 0.9) + tResizeFrameHorizontalBorderHeight;
@@ -625,23 +625,23 @@ namespace Dashboard
             }
             else  //縦長ディスプレイのとき
             {
-                this.SpaceAreaLeftWidth.Width = new GridLength(0, GridUnitType.Star);
-                this.MainItemAreaWidth.Width = new GridLength(1040, GridUnitType.Star);
-                this.SpaceAreaRightWidth.Width = new GridLength(260, GridUnitType.Star);
-                this.SpaceAreaLeftWidth2.Width = new GridLength(0, GridUnitType.Star);
-                this.MainItemAreaWidth2.Width = new GridLength(1040, GridUnitType.Star);
-                this.SpaceAreaRightWidth2.Width = new GridLength(260, GridUnitType.Star);
+                this.SpaceAreaLeftWidth.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_LEFT_AREA_PR, GridUnitType.Star);
+                this.MainItemAreaWidth.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_CONTENT_AREA_PR, GridUnitType.Star);
+                this.SpaceAreaRightWidth.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_RIGHT_AREA_PR, GridUnitType.Star);
+                this.SpaceAreaLeftWidth2.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_LEFT_AREA_PR, GridUnitType.Star);
+                this.MainItemAreaWidth2.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_CONTENT_AREA_PR, GridUnitType.Star);
+                this.SpaceAreaRightWidth2.Width = new GridLength(CommonConstant.RATE_SUB_ITEM_WIDTH_RIGHT_AREA_PR, GridUnitType.Star);
 
                 if (tSmallDisplay == true)
                 {
-                    this.MainItemAreaHeight.Height = new GridLength(297, GridUnitType.Star);
-                    this.ContentAreaHeight.Height = new GridLength(1623, GridUnitType.Star);
+                    this.MainItemAreaHeight.Height = new GridLength(CommonConstant.RATE_MAIN_ITEM_AREA_HEIGHT_PR_FOR_SMALLDISPLAY, GridUnitType.Star);
+                    this.ContentAreaHeight.Height = new GridLength(CommonConstant.RATE_CONTENT_AREA_HEIGHT_PR_FOR_SMALLDISPLAY, GridUnitType.Star);
                     this.MinHeight = tMaxWindowRect.Height;
                     this.MinWidth = tMaxWindowRect.Width;
                 } else
                 {
-                    this.MainItemAreaHeight.Height = new GridLength(198, GridUnitType.Star);
-                    this.ContentAreaHeight.Height = new GridLength(1722, GridUnitType.Star);
+                    this.MainItemAreaHeight.Height = new GridLength(CommonConstant.RATE_MAIN_ITEM_AREA_HEIGHT_PR, GridUnitType.Star);
+                    this.ContentAreaHeight.Height = new GridLength(CommonConstant.RATE_CONTENT_AREA_HEIGHT_PR, GridUnitType.Star);
                     this.MinHeight = ((tMaxWindowRect.Height - tResizeFrameHorizontalBorderHeight) * 0.9) + tResizeFrameHorizontalBorderHeight;
                     // Portrait uses a 1300:1920 ratio on the same 90% height. The result is capped
                     // at the work-area width, just like landscape.
