@@ -66,12 +66,12 @@ namespace Ui0043
             #region DependencyPROPERTY
             // Data Context
             this.DataContext = this._CommonCtrl.GetDashboardDataContext();
-            Binding NameBinding = new Binding();
-            NameBinding.Source = this._CommonCtrl.GetDashboardDataContext();
-            NameBinding.Path = new PropertyPath("DieSoon");
-            NameBinding.Mode = BindingMode.OneWay;
-            NameBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            BindingOperations.SetBinding(this, DieSoonProperty, NameBinding);
+            Binding DieSoonBinding = new Binding();
+            DieSoonBinding.Source = this._CommonCtrl.GetDashboardDataContext();
+            DieSoonBinding.Path = new PropertyPath("DieSoon");
+            DieSoonBinding.Mode = BindingMode.OneWay;
+            DieSoonBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            BindingOperations.SetBinding(this, DieSoonProperty, DieSoonBinding);
 
             #endregion
             //# DependencyPROPERTY
