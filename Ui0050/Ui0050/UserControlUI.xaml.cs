@@ -56,7 +56,7 @@ namespace Ui0050
         /// Every read starts the helper and can block for up to 10 s. A failed read falls back to
         /// the cached default, so a caller can't tell an error from a default value.
         /// </summary>
-        private bool _bCurrentNotifyFan
+        private bool CurrentNotifyFan
         {
             get
             {
@@ -109,9 +109,9 @@ namespace Ui0050
         private bool _bDefaultNotifyDust = Convert.ToBoolean(Ui0050Func.DEFAULT_VAL_NOTIFY_DUST);
 
         /// <summary>
-        /// Same rules as _bCurrentNotifyFan, using the dust helper.
+        /// Same rules as CurrentNotifyFan, using the dust helper.
         /// </summary>
-        private bool _bCurrentNotifyDust
+        private bool CurrentNotifyDust
         {
             get
             {
@@ -179,8 +179,8 @@ namespace Ui0050
         {
             // The helpers are written before the checkboxes. Setting IsChecked in code raises no
             // Click, so listeners are notified below with null event args.
-            _bCurrentNotifyFan = _bDefaultNotifyFan;
-            _bCurrentNotifyDust = _bDefaultNotifyDust;
+            CurrentNotifyFan = _bDefaultNotifyFan;
+            CurrentNotifyDust = _bDefaultNotifyDust;
 
             checkNotifyFan.IsChecked = _bDefaultNotifyFan;
             checkNotifyDust.IsChecked = _bDefaultNotifyDust;
@@ -199,8 +199,8 @@ namespace Ui0050
         /// </summary>
         public bool IsDefault()
         {
-            if(_bDefaultNotifyFan == _bCurrentNotifyFan &&
-                _bDefaultNotifyDust == _bCurrentNotifyDust)
+            if(_bDefaultNotifyFan == CurrentNotifyFan &&
+                _bDefaultNotifyDust == CurrentNotifyDust)
             {
                 return true;
             }
@@ -228,7 +228,7 @@ namespace Ui0050
         {
             // IsChecked is never null on a two-state CheckBox. NOTIFY_VALUE_SHOW (1) converts to
             // true and NOTIFY_VALUE_HIDE (0) to false.
-            _bCurrentNotifyFan = (((CheckBox)sender).IsChecked.Value) ? Convert.ToBoolean(Ui0050Func.NOTIFY_VALUE_SHOW) : Convert.ToBoolean(Ui0050Func.NOTIFY_VALUE_HIDE);
+            CurrentNotifyFan = (((CheckBox)sender).IsChecked.Value) ? Convert.ToBoolean(Ui0050Func.NOTIFY_VALUE_SHOW) : Convert.ToBoolean(Ui0050Func.NOTIFY_VALUE_HIDE);
 
             if(_SettingChangedEvent != null)
             {
@@ -238,7 +238,7 @@ namespace Ui0050
 
         private void checkNotifyDust_Click(object sender, RoutedEventArgs e)
         {
-            _bCurrentNotifyDust = (((CheckBox)sender).IsChecked.Value) ? Convert.ToBoolean(Ui0050Func.NOTIFY_VALUE_SHOW) : Convert.ToBoolean(Ui0050Func.NOTIFY_VALUE_HIDE);
+            CurrentNotifyDust = (((CheckBox)sender).IsChecked.Value) ? Convert.ToBoolean(Ui0050Func.NOTIFY_VALUE_SHOW) : Convert.ToBoolean(Ui0050Func.NOTIFY_VALUE_HIDE);
 
             if(_SettingChangedEvent != null)
             {
@@ -275,8 +275,8 @@ namespace Ui0050
                     checkNotifyFan.Visibility = Ui0050Func.IsExistExecApp_Fan() ? Visibility.Visible : Visibility.Collapsed;
                     checkNotifyDust.Visibility = Ui0050Func.IsExistExecApp_Dust() ? Visibility.Visible : Visibility.Collapsed;
 
-                    checkNotifyFan.IsChecked = _bCurrentNotifyFan;
-                    checkNotifyDust.IsChecked = _bCurrentNotifyDust;
+                    checkNotifyFan.IsChecked = CurrentNotifyFan;
+                    checkNotifyDust.IsChecked = CurrentNotifyDust;
 
                     if(_SettingChangedEvent != null)
                     {
