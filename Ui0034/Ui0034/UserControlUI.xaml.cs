@@ -238,7 +238,7 @@ namespace Ui0034
             NativeMethod.SHGetStockIconInfo(NativeMethod.SIID_SHIELD, NativeMethod.SHGSI_ICON, ref sii);
             // A zero handle, or a failed conversion below, leaves shieldBitmap null, so
             // administrator tools then show no shield.
-            if(sii.hIcon != (IntPtr)0)
+            if(sii.hIcon != IntPtr.Zero)
             {
                 var shieldIcon = System.Drawing.Icon.FromHandle(sii.hIcon);
                 try
