@@ -781,10 +781,10 @@ namespace Ui0004
         {
             MessageBoxResult mret = MessageBoxResult.None;
 
-            var dd = this._CommonCtrl.GetDashboardDataContext();
+            var dataContext = this._CommonCtrl.GetDashboardDataContext();
             // In RestoreDefaultMode the dashboard restores without a prompt, and the UI refresh
             // below is skipped.
-            if (dd.RestoreDefaultMode == false)
+            if (dataContext.RestoreDefaultMode == false)
             {
                 // 復帰してよいか確認する
                 mret = System.Windows.MessageBox.Show(Properties.Resources.ConFirmRestoreAllPowerPlan, Dashboard.Properties.Resources.APP_NAME, MessageBoxButton.OKCancel);
@@ -807,7 +807,7 @@ namespace Ui0004
                 // 標準電源プランを有効
                 this._PwrMng.SetLorvolinStandardPlan();
 
-                if (dd.RestoreDefaultMode == false)
+                if (dataContext.RestoreDefaultMode == false)
                 {
                     // 電源管理構造体を最新に
                     this._PwrMng.RefreshPwrData();
