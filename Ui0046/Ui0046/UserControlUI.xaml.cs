@@ -413,9 +413,8 @@ namespace Ui0046 {
             // A missing key counts as non-default. A missing value counts as default, because each
             // fallback equals the value it is compared with. Any read or conversion error also
             // counts as non-default.
-            string APP_REG_KEY = REG_APPKEY;
             try {
-                using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(APP_REG_KEY)) {
+                using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(REG_APPKEY)) {
                     if (key == null) {
                         // 未設定の場合は 初期値以外として扱う
                         return false;
