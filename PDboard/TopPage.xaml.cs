@@ -610,11 +610,11 @@ namespace Dashboard
                     this.ContentAreaHeight.Height = new GridLength(CommonConstant.RATE_CONTENT_AREA_HEIGHT, GridUnitType.Star);
                     // Frame and caption height are taken out before scaling by 0.9 and then added
                     // back. This way only the client area shrinks, not the window chrome.
-                    this.MinHeight = ((tMaxWindowRect.Height - tResizeFrameHorizontalBorderHeight) * 0.9) + tResizeFrameHorizontalBorderHeight;
+                    this.MinHeight = ((tMaxWindowRect.Height - tResizeFrameHorizontalBorderHeight) * CommonConstant.REDUCE_SCALE_LANDSCAPE) + tResizeFrameHorizontalBorderHeight;
                     // Non-small landscape: the client height is 90% of the work area, and the
                     // width follows a 1100:900 ratio. E.g. with 1040 work height and 30 frame
                     // height, MinHeight = 939 and width = 909*1.222 + border, about 1111 + border.
-                    double tmpMinWidth = (((tMaxWindowRect.Height - tResizeFrameHorizontalBorderHeight) * 0.9) * (1100.0 / 900.0)) + tResizeFrameVerticalBorderWidth;
+                    double tmpMinWidth = (((tMaxWindowRect.Height - tResizeFrameHorizontalBorderHeight) * CommonConstant.REDUCE_SCALE_LANDSCAPE) * (1100.0 / 900.0)) + tResizeFrameVerticalBorderWidth;
                     if (tmpMinWidth <= tMaxWindowRect.Width)
                     {
                         this.MinWidth = tmpMinWidth;
@@ -642,10 +642,10 @@ namespace Dashboard
                 {
                     this.MainItemAreaHeight.Height = new GridLength(CommonConstant.RATE_MAIN_ITEM_AREA_HEIGHT_PR, GridUnitType.Star);
                     this.ContentAreaHeight.Height = new GridLength(CommonConstant.RATE_CONTENT_AREA_HEIGHT_PR, GridUnitType.Star);
-                    this.MinHeight = ((tMaxWindowRect.Height - tResizeFrameHorizontalBorderHeight) * 0.9) + tResizeFrameHorizontalBorderHeight;
+                    this.MinHeight = ((tMaxWindowRect.Height - tResizeFrameHorizontalBorderHeight) * CommonConstant.REDUCE_SCALE_PORTRAIT) + tResizeFrameHorizontalBorderHeight;
                     // Portrait uses a 1300:1920 ratio on the same 90% height. The result is capped
                     // at the work-area width, just like landscape.
-                    double tmpMinWidth = (((tMaxWindowRect.Height - tResizeFrameHorizontalBorderHeight) * 0.9) * (1300.0 / 1920.0)) + tResizeFrameVerticalBorderWidth;
+                    double tmpMinWidth = (((tMaxWindowRect.Height - tResizeFrameHorizontalBorderHeight) * CommonConstant.REDUCE_SCALE_PORTRAIT) * (1300.0 / 1920.0)) + tResizeFrameVerticalBorderWidth;
                     if (tmpMinWidth <= tMaxWindowRect.Width)
                     {
                         this.MinWidth = tmpMinWidth;
