@@ -42,7 +42,6 @@ namespace Dashboard
             // The display name comes from the resources, so it follows the resource culture. It is
             // null if the "ItemName" key is missing.
             _ItemName = Ui0004.Properties.Resources.ItemName;
-            AssemblyTitleAttribute titleAttribute = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyTitleAttribute));
 
             // The two parts are joined with no separator, so ControlFolderPath must already end
             // with one. For example, "C:\Ctrl\" and "Ui0004" give "C:\Ctrl\Ui0004".
