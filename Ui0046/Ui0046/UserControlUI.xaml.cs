@@ -279,7 +279,7 @@ namespace Ui0046 {
         /// <summary>
         /// 簡易操作画面答アプリ起動
         /// </summary>
-        private bool ShowTcouhSupportSetting()
+        private bool ShowTouchSupportSetting()
         {
             int nResult = CMD_RESULT_FAILED;
             return ExecApp(CMD_SETTING, ref nResult);
@@ -288,7 +288,7 @@ namespace Ui0046 {
         /// <summary>
         /// 簡易操作設定クリア
         /// </summary>
-        private bool SetDefaultTcouhSupportSetting()
+        private bool SetDefaultTouchSupportSetting()
         {
             int nResult = CMD_RESULT_FAILED;
             return ExecApp(CMD_DEFAULT, ref nResult);
@@ -377,7 +377,7 @@ namespace Ui0046 {
                     throw new Exception();
                 }
 
-                if (SetDefaultTcouhSupportSetting() == false)
+                if (SetDefaultTouchSupportSetting() == false)
                 {
                     throw new Exception();
                 }
@@ -517,7 +517,7 @@ namespace Ui0046 {
 		/// </summary>
 		private void BtnSetting_Click(object sender, RoutedEventArgs e)
 		{
-			if (true != ShowTcouhSupportSetting())
+			if (true != ShowTouchSupportSetting())
             {
                 MessageBox.Show(Dashboard.Properties.Resources.ERROR_APP_LAUNCH_FAILED, Dashboard.Properties.Resources.APP_NAME,
                                     MessageBoxButton.OK);
