@@ -227,10 +227,10 @@ namespace Dashboard
                             String modelId = null;
                             String modelName = null;
                             // モデル個別管理番号(製品型番)取得
-                            cMiscDLL.GetModelNumber(MiscModelNoType.MODEL_NO_ID, ref modelId, 20);
+                            cMiscDLL.GetModelNumber(MiscModelNoType.MODEL_NO_ID, ref modelId, CommonConstant.MAX_MODEL_NO_LENGTH);
                             _DashboardDataContext.ModelId = modelId;
                             // 機種名取得
-                            cMiscDLL.GetModelNumber(MiscModelNoType.MODEL_NO_MODEL, ref modelName, 20);
+                            cMiscDLL.GetModelNumber(MiscModelNoType.MODEL_NO_MODEL, ref modelName, CommonConstant.MAX_MODEL_NO_LENGTH);
                             _DashboardDataContext.ModelName = modelName;
                         }
                         if (SetMainItems() == false)
