@@ -33,7 +33,7 @@ namespace Dashboard
 				// small display.
 				Common.DisplayInfo oDisplayInfo = new Common.DisplayInfo();
 				double uDisplayInches = oDisplayInfo.DisplayInches;
-				if (uDisplayInches != 0.00 && uDisplayInches < 9.00)
+				if (uDisplayInches != 0.00 && uDisplayInches < CommonConstant.SMALL_DISPLAY_SIZE)
 				{
 					_IsSmallDisplay =  true;
 				}

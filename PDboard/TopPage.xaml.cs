@@ -549,7 +549,7 @@ namespace Dashboard
 
                     // A single display whose diagonal is under 9 inches counts as small. With more
                     // than one display, small is always false, whatever their sizes.
-                    if ( min_pms < 9 && 1 == displays.Count )
+                    if ( min_pms < CommonConstant.SMALL_DISPLAY_SIZE && 1 == displays.Count )
                     {
                         tSmallDisplay = true;
                         _DashboardDataContext.IsSmallDisplay = true;
