@@ -26,10 +26,10 @@ namespace Ui0046 {
         private const string APP_BOOT_WINDOW_NAME_32   = "Lorvolin Touch Operation Help Utility Boot WClass";
         private const string EXEC_APP_FILE_NAME        = "tophcmd.exe";
         /// <summary>
-        /// 0x2710 is 10000 ms, so each call to the command-line tool can block the UI thread for up
+        /// In milliseconds: each call to the command-line tool can block the UI thread for up
         /// to 10 seconds.
         /// </summary>
-        private const int EXEC_APP_WAIT                = 0x2710;
+        private const int EXEC_APP_WAIT                = 10000;
         private const bool DEFAULT_SUPPORT             = true;
         private const string CMD_STATUS_GET            = "/get";
         private const string CMD_STATUS_ENABLE         = "/enable";
