@@ -81,7 +81,7 @@ namespace Dashboard
 		/// </summary>
 		public void SetControlSizeForSubItemButtonChanged(double WindowWidth, double WindowHeight, double MinWidth, double MinHeight)
 		{
-			if (MaxSubItemButtonNum < 10)
+			if (MaxSubItemButtonNum < CommonConstant.MAX_SUBITEM_BUTTON_NUM)
 			{
 				_MaxSubItemButtonNum = MaxSubItemButtonNum;
 
@@ -1876,7 +1876,7 @@ namespace Dashboard
 		/// Stays 10 until SetControlSizeForSubItemButtonChanged copies a smaller count, so sizing
 		/// uses the last bucket (WindowHeight / 900) by default.
 		/// </summary>
-		private double _MaxSubItemButtonNum = 10;
+		private double _MaxSubItemButtonNum = CommonConstant.MAX_SUBITEM_BUTTON_NUM;
 		private bool _Administrator;
 		private bool _DisplayAdminSetting;
 		private bool _IsSmallDisplay;
