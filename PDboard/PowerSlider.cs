@@ -13,7 +13,7 @@ namespace Dashboard
             // from templates or triggers bound to it.
             HideThumbProperty = DependencyProperty.Register("HideThumb",
                 typeof(bool), typeof(PowerSlider),
-                new UIPropertyMetadata((bool)false)
+                new UIPropertyMetadata(false)
                 );
         }
 
