@@ -48,8 +48,7 @@ namespace Dashboard
             // setting Skin to its current value raises no callback.
             if (targetImage.ImageList!=null)
             {
-                List<ImageSource> tmpImageList = targetImage.ImageList;
-                targetImage.Source = tmpImageList[(int)newValue];
+                targetImage.Source = targetImage.ImageList[(int)newValue];
             }
         }
     }
