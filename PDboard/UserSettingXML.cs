@@ -39,25 +39,25 @@ namespace Dashboard
             xmldoc.AppendChild(root);
 
             //ルート要素の作成2(Settingタグ)
-            XmlElement element01 = xmldoc.CreateElement(NODE_NAME_ITEM);
-            root.AppendChild(element01);
+            XmlElement settingElement = xmldoc.CreateElement(NODE_NAME_ITEM);
+            root.AppendChild(settingElement);
 
             // Attribute 追加
-            XmlAttribute xmlAttribute4 = null;
-            XmlAttribute xmlAttribute5 = null;
-            XmlAttribute xmlAttribute6 = null;
+            XmlAttribute selectedMainItemAttribute = null;
+            XmlAttribute selectedSubItemAttribute = null;
+            XmlAttribute selectedSkinAttribute = null;
 
-            xmlAttribute4 = xmldoc.CreateAttribute(ATTRIBUTE_NAME_SELECTED_MI);
-            xmlAttribute4.Value = aDashboardDateContext.SelectedMainItemName;
-            element01.SetAttributeNode(xmlAttribute4);
+            selectedMainItemAttribute = xmldoc.CreateAttribute(ATTRIBUTE_NAME_SELECTED_MI);
+            selectedMainItemAttribute.Value = aDashboardDateContext.SelectedMainItemName;
+            settingElement.SetAttributeNode(selectedMainItemAttribute);
 
-            xmlAttribute5 = xmldoc.CreateAttribute(ATTRIBUTE_NAME_SELECTED_SI);
-            xmlAttribute5.Value = aDashboardDateContext.SelectedSubItemName;
-            element01.SetAttributeNode(xmlAttribute5);
+            selectedSubItemAttribute = xmldoc.CreateAttribute(ATTRIBUTE_NAME_SELECTED_SI);
+            selectedSubItemAttribute.Value = aDashboardDateContext.SelectedSubItemName;
+            settingElement.SetAttributeNode(selectedSubItemAttribute);
 
-            xmlAttribute6 = xmldoc.CreateAttribute(ATTRIBUTE_NAME_SELECTED_SKIN);
-            xmlAttribute6.Value = ((int)aDashboardDateContext.Skin).ToString();
-            element01.SetAttributeNode(xmlAttribute6);
+            selectedSkinAttribute = xmldoc.CreateAttribute(ATTRIBUTE_NAME_SELECTED_SKIN);
+            selectedSkinAttribute.Value = ((int)aDashboardDateContext.Skin).ToString();
+            settingElement.SetAttributeNode(selectedSkinAttribute);
 
             String tmpAppDataPath = GetAppDataFolderFilePath();
             String tmpFolderName = Path.GetDirectoryName(tmpAppDataPath);
