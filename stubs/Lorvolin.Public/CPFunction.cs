@@ -17,7 +17,7 @@ namespace Lorvolin.Public
 	{
 		private const int SUCCESS = 0;
 
-		// The EC type that the emulated controller reports: port size 0, data size 3.
+		// The EC type that the emulated controller reports, with no error.
 		private const byte EC_TYPE = 3;
 
 		private readonly Dictionary<byte, UInt32> _NVRAM = new Dictionary<byte, UInt32>();
