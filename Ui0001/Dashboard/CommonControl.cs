@@ -40,7 +40,7 @@ namespace Dashboard
             // example, "Controls\" and "Ui0001" give "Controls\Ui0001". The assembly must carry an
             // AssemblyTitleAttribute, or GetCustomAttribute returns null.
             _DllControlPath = string.Format("{0}{1}", _DashboardDataContext.ControlFolderPath, myTitle.Title); // control의 DLL 풀 경로
-            // The shown code never returns false. A failure above surfaces as an exception
+            // This never returns false. A failure above surfaces as an exception
             // instead.
             return true;
         }
