@@ -28,7 +28,7 @@ namespace Dashboard
     
         }
         /// <summary>
-        /// Returns true on every path shown here, so the caller never sees a failed load from this
+        /// Returns true on every path, so the caller never sees a failed load from this
         /// method.
         /// </summary>
         public bool Load(string aDllFilePath, ref DashboardDateContext aDashboardDataContext)
